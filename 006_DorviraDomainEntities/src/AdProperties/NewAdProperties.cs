@@ -1,0 +1,15 @@
+using Dorvira.Domain.DTO.DorviraProperties;
+using Dorvira.Domain.DTO.Miscellaneous;
+
+namespace Dorvira.DomainEntities.AdProperties
+{
+   /// <summary>
+   /// Rules for a new listing: title editability, price options and the photo limit.
+   /// </summary>
+   public class NewAdProperties
+   {
+      public bool IsTitleEditable { get; set; }
+      public PropertyCaseContainerCollection<PropertyCaseContainer<PriceOptions>> Price { get; set; }
+      public int? MaxNumberOfPhotos { get; set; }
+   }
+}

@@ -1,0 +1,39 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Navigation;
+using Dorvira.App.Interaction;
+using Dorvira.App.Views.Controls;
+using Dorvira.DomainEntities;
+using Caliburn.Micro;
+using Microsoft.Phone.Controls;
+
+namespace Dorvira.App.Views.Pages.AdDetails
+{
+    public partial class AdInfoView : UserControl
+    {
+        private PhoneApplicationFrame _frame;
+
+        public AdInfoView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            _frame = (PhoneApplicationFrame)Application.Current.RootVisual;
+            // Handler is attached on every Loaded and removed after the first navigation.
+            _frame.Navigated += FrameOnNavigating;
+        }
+
+        private void FrameOnNavigating(object sender, NavigationEventArgs navigatingCancelEventArgs)
+        {
+            _frame.Navigated -= FrameOnNavigating;
+            // Only forward navigation away stops the image hub; back and refresh leave it running.
+            if (navigatingCancelEventArgs.NavigationMode == NavigationMode.New)
+            {
+                ImageHub.Stop();
+            }
+        }
+    }
+}
