@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Dorvira.Domain.DTO
+{
+    public class ErrorMessageCollection : List<ErrorMessage>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace Dorvira.Domain.DTO
+{
+    [JsonObject]
+    public class RecoverPasswordResponse : SuccessResponseBase
+    {
+    }
+}
