@@ -376,7 +376,12 @@ namespace Dorvira.DomainEntities
       [EnumMember]
 		Company = 2,
       [EnumMember]
-		Any = 3
+		Any = 3,
+
+      /// <summary>
+      /// Same value as Any.
+      /// </summary>
+      All = Any
 	} 
    
     public enum AdStatus
@@ -385,7 +390,18 @@ namespace Dorvira.DomainEntities
        Closed,
        Blocked,
        Rejected,
-       Removed
+       Removed,
+
+       /// <summary>
+       /// The service sent no status.
+       /// </summary>
+       Unknown,
+       None = Unknown,
+       Removing = Blocked,
+       MasttroyHighPriority,
+       MasttroyLowPriority,
+       MasttroyCleared,
+       MasttroyRejected
     }
 
    [DataContract]
@@ -398,6 +414,9 @@ namespace Dorvira.DomainEntities
 		ByDate,
 
 		[EnumMember]
-		ByPrice
+		ByPrice,
+
+      Date = ByDate,
+      Price = ByPrice
     }
 }

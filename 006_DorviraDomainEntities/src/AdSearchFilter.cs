@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dorvira.DomainEntities.Parameters;
-using Dorvira.Domain.DTO.Miscellaneous;
 
 namespace Dorvira.DomainEntities
 {

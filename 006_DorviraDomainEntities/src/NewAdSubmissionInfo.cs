@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dorvira.DomainEntities.Parameters;
-using Dorvira.Domain.DTO.Miscellaneous;
 
 namespace Dorvira.DomainEntities
 {

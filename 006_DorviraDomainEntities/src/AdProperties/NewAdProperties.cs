@@ -1,5 +1,4 @@
 using Dorvira.Domain.DTO.DorviraProperties;
-using Dorvira.Domain.DTO.Miscellaneous;
 
 namespace Dorvira.DomainEntities.AdProperties
 {

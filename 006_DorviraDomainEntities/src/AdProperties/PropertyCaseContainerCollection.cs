@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvira.Domain.DTO.DorviraProperties;
-using Dorvira.Domain.DTO.Miscellaneous;
 
 namespace Dorvira.DomainEntities.AdProperties
 {

@@ -9,7 +9,11 @@ namespace Dorvira.DomainEntities.Parameters
    {
       Select,
       Char,
-      Numeric
+      Numeric,
+      List = Select,
+      InputText = Char,
+      InputNumber = Numeric,
+      Integer = Numeric
    }
 
    /// <summary>
