@@ -3,6 +3,7 @@ using Dorvira.AppServices.Exceptions;
 using Dorvira.DomainEntities;
 using Dorvira.DomainLogic;
 using Dorvira.PhoneServices;
+using GeoPoint = Dorvira.PhoneServices.GeoPoint;
 
 namespace Dorvira.AppServices.Controllers
 {

@@ -1,6 +1,8 @@
 using Dorvira.AppServices.Events;
 using Dorvira.AppServices.Tombstoning.DTO;
 using Dorvira.DomainEntities;
+using CityOrRegion = Dorvira.DomainEntities.CityOrRegion;
+using GeoPoint = Dorvira.DomainEntities.GeoPoint;
 using Caliburn.Micro;
 
 namespace Dorvira.AppServices.Controllers

@@ -10,7 +10,6 @@ using Dorvira.DomainLogic;
 using Dorvira.Localization;
 using Microsoft.Xna.Framework.GamerServices;
 using Caliburn.Micro;
-using Caliburn.Micro.Extensions;
 
 
 namespace Dorvira.AppServices.DataModels

@@ -1,8 +1,7 @@
-using Dorvira.Core.Entities;
-using Dorvira.Core.Serialization;
 using Dorvira.PhoneServices;
 using Dorvira.AppServices.Tombstoning.DTO;
 using Dorvira.DomainEntities;
+using CityOrRegion = Dorvira.AppServices.Tombstoning.DTO.CityOrRegion;
 
 namespace Dorvira.AppServices.Impl
 {

@@ -11,6 +11,8 @@ using Dorvira.DomainEntities;
 
 using Caliburn.Micro;
 using System;
+using Ad = Dorvira.AppServices.Tombstoning.DTO.Ad;
+using NewAdSubmissionInfo = Dorvira.DomainEntities.NewAdSubmissionInfo;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {

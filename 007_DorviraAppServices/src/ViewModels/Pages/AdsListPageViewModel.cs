@@ -11,6 +11,7 @@ using Caliburn.Micro;
 using Dorvira.AppServices.Exceptions;
 using Dorvira.AppServices.Tombstoning.DTO;
 using System.Linq;
+using Ad = Dorvira.DomainEntities.Ad;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {

@@ -10,7 +10,6 @@ using Dorvira.DomainEntities;
 using Dorvira.DomainLogic;
 using Dorvira.PhoneServices;
 using Caliburn.Micro;
-using Caliburn.Micro.Contrib;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {

@@ -4,13 +4,13 @@ using Dorvira.AppServices.ViewModels.Pages.AdDetails;
 using Dorvira.DomainEntities;
 using Dorvira.DomainLogic;
 using System;
-using Dorvira.DomainLogic.Exceptions;
-using Caliburn.Micro.Contrib;
 using Dorvira.Localization;
 using Dorvira.PhoneServices;
 using Dorvira.AppServices.Tombstoning.DTO;
 using Dorvira.AppServices.DataModels;
 using Dorvira.AppServices.Controllers;
+using Ad = Dorvira.DomainEntities.Ad;
+using Category = Dorvira.DomainEntities.Category;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {

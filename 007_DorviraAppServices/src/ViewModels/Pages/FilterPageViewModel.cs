@@ -9,7 +9,6 @@ namespace Dorvira.AppServices.ViewModels.Pages
     using Dorvira.AppServices.Controllers;
     using Dorvira.AppServices.DataModels;
     using Dorvira.AppServices.DataModels.Parameters;
-    using Dorvira.AppServices.DataModels.Validation.FilterValidation;
     using Dorvira.AppServices.Exceptions;
     using Dorvira.AppServices.ViewModels.Pages.Map;
     using Dorvira.DomainEntities;

@@ -15,6 +15,7 @@ using Dorvira.AppServices.DataModels.Parameters;
 using System.Threading;
 using Dorvira.DomainEntities.AdProperties;
 using Dorvira.Domain.DTO.DorviraProperties;
+using NewAdProperties = Dorvira.DomainEntities.AdProperties.NewAdProperties;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {
@@ -77,12 +78,12 @@ namespace Dorvira.AppServices.ViewModels.Pages
 			PhotoDataModel = new PhotoDataModel(_dataProvider);
 			PhotoDataModel.BusyChanged += PhotoDataModelOnBusyChanged;
 
-			// Regions are listed as cities; the last visited location is not loaded, and the known
-			// current location is preselected below instead.
+			// A new ad needs a real place, so neither "all Russia" nor an empty city is offered;
+			// metro is loaded for the submission, and the known current location is preselected below.
 			CityInfo = cityInfoDataModelFactory.Create(
-				tryLoadLastVisited: false,
-				updateWithAllLocations: false,
-				showRegionsAsCities: true);
+				allowNoSelectionOfRegion: false,
+				allowNoSelectionOfCity: false,
+				loadMetro: true);
 
 			if (_locationController.IsCityKnown)
 			{
@@ -554,7 +555,7 @@ namespace Dorvira.AppServices.ViewModels.Pages
 		private async Task LoadCategoriesAsync()
 		{
 			// Categories are always fetched from the server here, not from a cached copy.
-			var cats = await _dataProvider.GetCategories(forceLoadFromServer: true);
+			var cats = await _dataProvider.GetCategories(useCache: false);
 			CategoryInfo.AllCategories = cats
 				.Select(c => new ListItemDataModel<CategoryDataModel>(_categoryController.CreateListDataModel(c), c.Title))
 				.ToList();

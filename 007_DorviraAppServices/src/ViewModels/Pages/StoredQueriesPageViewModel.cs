@@ -6,7 +6,7 @@ using Dorvira.AppServices.Tombstoning.DTO;
 using Dorvira.AppServices.Controllers;
 
 using Caliburn.Micro;
-using Domain = Dorvira.DomainEntities;
+using DomainEntities = Dorvira.DomainEntities;
 using Dorvira.PhoneServices;
 
 namespace Dorvira.AppServices.ViewModels.Pages
@@ -75,7 +75,7 @@ namespace Dorvira.AppServices.ViewModels.Pages
         
         public void OnItemClick(StoredQueryDataModel dataContext)
         {
-            Domain.AdSearchFilter filter = dataContext.Value;
+            DomainEntities.AdSearchFilter filter = dataContext.Value;
             // The filter is passed through TransientStorage keys rather than in the page URI.
             string filterKey = TransientStorage.Put(filter);
             // The subcategory is used when set, otherwise the category.

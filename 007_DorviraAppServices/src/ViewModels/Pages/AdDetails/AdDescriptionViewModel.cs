@@ -11,7 +11,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.AdDetails
             DisplayName = UIStrings.AdDescriptionView_Title;
         }
 
-        public void LoadData(AdDetails adDetails)
+        public void LoadData(Dorvira.DomainEntities.AdDetails adDetails)
         {
             // HTML tags are removed because the view shows plain text; a null adDetails throws
             // here.

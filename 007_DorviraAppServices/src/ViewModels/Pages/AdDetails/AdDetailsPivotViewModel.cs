@@ -10,6 +10,7 @@ using Dorvira.DomainLogic;
 using Dorvira.PhoneServices;
 using Dorvira.Localization;
 using Microsoft.Phone.Tasks;
+using Ad = Dorvira.AppServices.Tombstoning.DTO.Ad;
 
 namespace Dorvira.AppServices.ViewModels.Pages.AdDetails
 {
@@ -229,7 +230,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.AdDetails
                 .WithParam(vm => vm.SelectedPhotoKey, TransientStorage.Put(_adInfoVm.Image))
                 .Navigate();
 
-            _analytics.NavigateToGallery(belongsToDetails: true);
+            _analytics.NavigateToGallery(fromAdInfo: true);
         }
 
         public void SendMessage()

@@ -8,7 +8,6 @@ using Dorvira.DomainLogic;
 using Dorvira.DomainEntities;
 using Dorvira.Localization;
 using Dorvira.PhoneServices;
-using CaliburnMicroExtensions;
 using Caliburn.Micro;
 
 namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama

@@ -12,6 +12,8 @@ using Dorvira.DomainLogic;
 using Dorvira.Localization;
 using Dorvira.PhoneServices;
 using Caliburn.Micro;
+using Ad = Dorvira.AppServices.Tombstoning.DTO.Ad;
+using AdSearchFilter = Dorvira.AppServices.Tombstoning.DTO.AdSearchFilter;
 
 namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama
 {

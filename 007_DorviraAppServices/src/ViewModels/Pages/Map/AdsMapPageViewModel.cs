@@ -13,6 +13,7 @@ using Dorvira.PhoneServices;
 using Microsoft.Phone.Controls.Maps;
 using Microsoft.Phone.Controls.Maps.Core;
 using ClusteredMap;
+using GeoPoint = Dorvira.DomainEntities.GeoPoint;
 
 namespace Dorvira.AppServices.ViewModels.Pages.Map
 {
@@ -252,7 +253,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
             // оставим только те объявления, что входят в область геоположения
             // для решения бага кластериз. библиотеки, когда при нулевом зуме она показывает объекты, которые фактически находятся вне области видимости
             // позже эти объекты пропадают, если мы начинаем изменять масштаб
-            var adsOnMap = Ads != null ? Ads.Where(ad => TargetGeoBounds.ContainsApprox(ad.GeoLocation)).ToList() : new List<AdMapDataModel>();
+            var adsOnMap = Ads != null ? Ads.Where(ad => TargetGeoBounds.ContainsApprox(ad.GeoLocation, 0)).ToList() : new List<AdMapDataModel>();
 
             // Keeps ads still inside the target view first, then fills up with fetched ads that
             // are not already shown, up to 23 in total. Example: 15 ads still visible leaves room
