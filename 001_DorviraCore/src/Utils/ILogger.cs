@@ -1,0 +1,11 @@
+using System;
+
+namespace Dorvira.Core.Utils
+{
+    public interface ILogger
+    {
+        void Debug(string message);
+
+        void Error(string message, Exception exception);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Dorvira.Core.Utils
+{
+    public interface ILoggerFactory
+    {
+        ILogger GetLogger(Type type);
+    }
+}
