@@ -25,9 +25,10 @@ namespace Dorvira.Core.Utils.Impl
             var length = 0;
             foreach (var entry in kept)
             {
-                length += entry.DataLength;
-                if (length > MaxDataLength)
+                if (length + entry.DataLength > MaxDataLength)
                     victims.Add(entry);
+                else
+                    length += entry.DataLength;
             }
 
             return victims;
