@@ -1,0 +1,57 @@
+// Stand-in for Silverlight's System.Windows.Threading.Dispatcher (Windows Phone): one UI "thread" for the app.
+// Work runs at once on the calling thread; work posted while other work runs is queued and runs right after
+// it, in order, as the phone's message loop would. Work from other threads waits its turn.
+using System.Collections.Generic;
+
+namespace System.Windows.Threading
+{
+    public class Dispatcher
+    {
+        private static readonly Dispatcher _current = new Dispatcher();
+        private readonly object _sync = new object();
+        private readonly Queue<Action> _queue = new Queue<Action>();
+        private bool _running;
+
+        internal static Dispatcher Current
+        {
+            get { return _current; }
+        }
+
+        public bool CheckAccess()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Runs the work now, or right after the work already running on the dispatcher.
+        /// </summary>
+        public void BeginInvoke(Action a)
+        {
+            lock (_sync)
+            {
+                _queue.Enqueue(a);
+                if (_running)
+                {
+                    return;
+                }
+                _running = true;
+                try
+                {
+                    while (_queue.Count > 0)
+                    {
+                        _queue.Dequeue()();
+                    }
+                }
+                finally
+                {
+                    _running = false;
+                }
+            }
+        }
+
+        public void BeginInvoke(Delegate d, params object[] args)
+        {
+            BeginInvoke(() => d.DynamicInvoke(args));
+        }
+    }
+}
