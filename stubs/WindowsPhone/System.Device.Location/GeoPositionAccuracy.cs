@@ -1,0 +1,9 @@
+// Stand-in for System.Device.Location.GeoPositionAccuracy (Windows Phone).
+namespace System.Device.Location
+{
+    public enum GeoPositionAccuracy
+    {
+        Default,
+        High
+    }
+}

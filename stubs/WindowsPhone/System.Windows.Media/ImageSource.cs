@@ -1,0 +1,7 @@
+// Stand-in for Silverlight's System.Windows.Media.ImageSource (Windows Phone).
+namespace System.Windows.Media
+{
+    public class ImageSource : DependencyObject
+    {
+    }
+}
