@@ -1,0 +1,14 @@
+// Stand-in for Caliburn.Micro 1.x Execute: runs work on the UI thread. The stand-in phone has one UI
+// dispatcher that runs work on the calling thread, so the work runs at once.
+using System;
+
+namespace Caliburn.Micro
+{
+    public static class Execute
+    {
+        public static void OnUIThread(Action action)
+        {
+            action();
+        }
+    }
+}

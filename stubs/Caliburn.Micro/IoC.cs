@@ -1,0 +1,30 @@
+// Stand-in for Caliburn.Micro 1.x IoC: a static service locator whose lookups are the delegates the
+// bootstrapper sets (GetInstance, GetAllInstances, BuildUp). Unset, a lookup throws.
+using System;
+using System.Collections.Generic;
+
+namespace Caliburn.Micro
+{
+    public static class IoC
+    {
+        public static Func<Type, string, object> GetInstance = (service, key) =>
+        {
+            throw new InvalidOperationException("IoC is not initialized.");
+        };
+
+        public static Func<Type, IEnumerable<object>> GetAllInstances = service =>
+        {
+            throw new InvalidOperationException("IoC is not initialized.");
+        };
+
+        public static Action<object> BuildUp = instance =>
+        {
+            throw new InvalidOperationException("IoC is not initialized.");
+        };
+
+        public static T Get<T>(string key = null)
+        {
+            return (T) GetInstance(typeof(T), key);
+        }
+    }
+}
