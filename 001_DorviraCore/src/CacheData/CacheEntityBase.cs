@@ -30,6 +30,10 @@ namespace Dorvira.Core.CacheData
 
         public abstract string Data { get; set; }
 
+        /// <summary>
+        /// Serialized here: the DataMember of an override is not seen by the serializer.
+        /// </summary>
+        [DataMember]
         public abstract int DataLength { get; set; }
 
         public abstract bool Save();
