@@ -1,4 +1,5 @@
-// Stand-in for Microsoft.Phone.Shell.SystemTray (Windows Phone): the progress indicator attached to a page.
+// Stand-in for Microsoft.Phone.Shell.SystemTray (Windows Phone): the progress indicator each page shows in
+// the system tray.
 using System.Windows;
 
 namespace Microsoft.Phone.Shell
@@ -6,16 +7,16 @@ namespace Microsoft.Phone.Shell
     public static class SystemTray
     {
         public static readonly DependencyProperty ProgressIndicatorProperty =
-            DependencyProperty.RegisterAttached("ProgressIndicator", typeof(ProgressIndicator), typeof(SystemTray), null);
+            DependencyProperty.RegisterAttached("ProgressIndicator", typeof(ProgressIndicator), typeof(SystemTray), new PropertyMetadata(null));
+
+        public static void SetProgressIndicator(DependencyObject element, ProgressIndicator progressIndicator)
+        {
+            element.SetValue(ProgressIndicatorProperty, progressIndicator);
+        }
 
         public static ProgressIndicator GetProgressIndicator(DependencyObject element)
         {
-            return (ProgressIndicator) element.GetValue(ProgressIndicatorProperty);
-        }
-
-        public static void SetProgressIndicator(DependencyObject element, ProgressIndicator value)
-        {
-            element.SetValue(ProgressIndicatorProperty, value);
+            return (ProgressIndicator)element.GetValue(ProgressIndicatorProperty);
         }
     }
 }
