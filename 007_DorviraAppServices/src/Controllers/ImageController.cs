@@ -1,5 +1,6 @@
 using Dorvira.DomainEntities;
 using Dorvira.PhoneServices;
+using DorviraImageQuality = Dorvira.DomainEntities.DorviraImageQuality;
 
 namespace Dorvira.AppServices.Controllers
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace Dorvira.AppServices.Tiles
 {
@@ -27,9 +26,9 @@ namespace Dorvira.AppServices.Tiles
             Width = 173;
             Height = 173;
             LayoutRoot = new Grid { Name = "LayoutRoot" };
-            Image = new Image { Name = "Image", Stretch = Stretch.UniformToFill };
+            Image = new Image { Name = "Image" };
             Overlay = new Border { Name = "Overlay" };
-            ContentBlock = new TextBlock { Name = "ContentBlock", TextWrapping = TextWrapping.Wrap };
+            ContentBlock = new TextBlock { Name = "ContentBlock" };
             LayoutRoot.Children.Add(Image);
             LayoutRoot.Children.Add(Overlay);
             LayoutRoot.Children.Add(ContentBlock);

@@ -25,7 +25,7 @@ namespace Dorvira.AppServices.Tiles
             Width = 173;
             Height = 173;
             LayoutRoot = new Grid { Name = "LayoutRoot" };
-            ContentBlock = new TextBlock { Name = "ContentBlock", TextWrapping = TextWrapping.Wrap };
+            ContentBlock = new TextBlock { Name = "ContentBlock" };
             LayoutRoot.Children.Add(ContentBlock);
             Content = LayoutRoot;
         }
