@@ -1,6 +1,5 @@
 using Dorvira.DomainEntities;
 using Dorvira.PhoneServices;
-using DorviraImageQuality = Dorvira.DomainEntities.DorviraImageQuality;
 
 namespace Dorvira.AppServices.Controllers
 {
