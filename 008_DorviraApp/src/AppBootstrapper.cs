@@ -69,7 +69,7 @@ namespace Dorvira.App
             // Storage handlers go in first so they are registered before RegisterServices resolves
             // StorageCoordinator at its end.
             RegisterStorageHandlers();
-            _phoneContainer.RegisterPhoneServices(setupInactiveModeSwitching: false );
+            _phoneContainer.RegisterPhoneServices(treatViewAsLoaded: false );
             RegisterServices();
             RegisterViews();
             // Back-stack rules are attached to RootFrame before the first Navigate below, so they
@@ -127,7 +127,7 @@ namespace Dorvira.App
         private async void LoadTomorrowInternetDump()
         {
             var dorviraDataProvider = _container.Resolve<IDorviraDataProvider>();
-            List<Dorvira.DomainEntities.Category> categories = await dorviraDataProvider.GetCategories(loadChilds: true);
+            List<Dorvira.DomainEntities.Category> categories = await dorviraDataProvider.GetCategories();
             List<Dorvira.DomainEntities.CityOrRegion> citiesOrRegions = await dorviraDataProvider.GetRegions();
             
             foreach (var category in categories)

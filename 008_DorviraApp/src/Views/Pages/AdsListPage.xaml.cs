@@ -4,8 +4,6 @@ using Dorvira.App.Controls.AppBarBind;
 using Dorvira.App.Views.Controls;
 using Dorvira.AppServices;
 using Dorvira.AppServices.ViewModels.Pages;
-using Dorvira.Core.Tasks;
-using Dorvira.PhoneServices.Showers;
 using Caliburn.Micro;
 using Microsoft.Phone.Shell;
 using Telerik.Windows.Controls;
@@ -65,7 +63,7 @@ namespace Dorvira.App.Views.Pages
 					.Setup<AdsListPageViewModel>(this)
 					.First((btn, vm) => vm.GoToMap())
 					.Second((btn, vm) => vm.GoToFilter(), null, null, SetApplicationBarFilterButtonImage)
-					.Third((btn, vm) => SearchBar.ToggleSearchBar())
+					.Third((btn, vm) => SearchBar.ToggleSearchBar(true))
 					.Fourth((btn, vm) => vm.Save(), vm => vm.CanSave);
 			}
 			else
@@ -73,7 +71,7 @@ namespace Dorvira.App.Views.Pages
 				AppBar
 					.Setup<AdsListPageViewModel>(this)
 					.First((btn, vm) => vm.GoToFilter(), null, null, SetApplicationBarFilterButtonImage)
-					.Second((btn, vm) => SearchBar.ToggleSearchBar())
+					.Second((btn, vm) => SearchBar.ToggleSearchBar(true))
 					.Third((btn, vm) => vm.Save(), vm => vm.CanSave);
 			}
 			ShowSearchStuff();
@@ -126,7 +124,7 @@ namespace Dorvira.App.Views.Pages
 				// In search-only mode the app bar is hidden and the search bar opened; Search()
 				// shows the bar again.
 				ApplicationBar.IsVisible = false;
-				SearchBar.ToggleSearchBar();
+				SearchBar.ToggleSearchBar(true);
 			}
 		}
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Dorvira.App.Controls;
 using Dorvira.App.Controls.AppBarBind;
-using Dorvira.App.Controls.Helpers;
 using Dorvira.App.Converters;
 using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.DomainLogic;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows;
-using Dorvira.App.EventHandlers;
 using Dorvira.App.Views.Controls;
 using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.DomainLogic;
@@ -52,7 +51,7 @@ namespace Dorvira.App.Views.Pages
         private void PageLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
             AppBar
-                .Setup(this)
+                .Setup<MessagePageViewModel>(this)
                 .First(Send, vm => vm.CanSend);
 
             ViewModel.PropertyChanged += ViewModelOnPropertyChanged;

@@ -2,12 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using Dorvira.App.Controls;
 using Dorvira.App.Controls.AppBarBind;
-using Dorvira.App.Ext;
-using Dorvira.App.Resources.Localization;
 using Dorvira.App.Views.Controls;
 using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.Core;
-using Dorvira.Core.Extensions;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Dorvira.App.Controls;
 using Dorvira.App.Controls.AppBarBind;
-using Dorvira.App.Tasks;
 using Dorvira.App.Views.Controls;
 using Dorvira.AppServices.ViewModels.Pages.AdDetails;
 using Caliburn.Micro;

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using Dorvira.App.Controls;
 using Dorvira.App.Controls.AppBarBind;
-using Dorvira.App.Controls.Behaviors;
-using Dorvira.App.Controls.Helpers;
 using Dorvira.App.Views.Controls;
 using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
 using Microsoft.Phone.Controls;

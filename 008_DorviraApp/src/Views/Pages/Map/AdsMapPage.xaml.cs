@@ -66,10 +66,10 @@ namespace Dorvira.App.Views.Pages.Map
         {
             // Buttons are bound by position, so the filter button must stay second for
             // SetApplicationBarFilterButtonImage to find it at index 1.
-            AppBar.Setup(this)
-                .First((b, vm) => vm.GoToList(), enabled: null)
-                .Second((b, vm) => vm.GoToFilter(), enabled: null)
-                .Third((b, vm) => SearchBar.ToggleSearchBar(true), enabled: null)
+            AppBar.Setup<AdsMapPageViewModel>(this)
+                .First((b, vm) => vm.GoToList())
+                .Second((b, vm) => vm.GoToFilter())
+                .Third((b, vm) => SearchBar.ToggleSearchBar(true))
                 .Fourth((b, vm) => vm.Save(), vm => vm.CanSave);
 
             SetApplicationBarFilterButtonImage();
