@@ -35,11 +35,9 @@ namespace Dorvira.App.Views.Pages
 
         private void InitializeBindings()
         {
-            // The binding captures DataContext as it is at construction; a view model set later is
-            // not picked up by this binding.
+            // With no explicit source, the binding follows the DataContext the view model is set to later.
             var isCounterVisibleBinding = new Binding
             {
-                Source = DataContext,
                 Path = new PropertyPath("IsCounterVisible")
             };
 

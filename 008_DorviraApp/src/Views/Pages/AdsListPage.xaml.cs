@@ -68,6 +68,8 @@ namespace Dorvira.App.Views.Pages
 			}
 			else
 			{
+				// Without a map the map button, first in the XAML, is dropped so the rest move up.
+				ApplicationBar.Buttons.RemoveAt(0);
 				AppBar
 					.Setup<AdsListPageViewModel>(this)
 					.First((btn, vm) => vm.GoToFilter(), null, null, SetApplicationBarFilterButtonImage)
