@@ -80,7 +80,7 @@ namespace DorviraApi
                     var query = request.Query;
                     List<StoredAd> ads;
                     int timestamp = ReadInt(query, "timestamp") ?? AdStore.Now(), offset = ReadInt(query, "offset") ?? 0, limit = ReadInt(query, "limit") ?? 20;
-                    if (!string.IsNullOrEmpty(query["ids"]))
+                    if (query.ContainsKey("ids"))
                     {
                         ads = store.GetByIds(query["ids"].ToString().Split(','));
                     }
@@ -149,8 +149,13 @@ namespace DorviraApi
 
             app.MapPost("images", async (HttpRequest request) =>
                 {
+                    var file = (await ReadForm(request)).Files["image"];
                     var body = new MemoryStream();
-                    await request.Body.CopyToAsync(body);
+                    if (file != null)
+                    {
+                        await file.CopyToAsync(body);
+                    }
+
                     var data = body.ToArray();
                     if (data.Length < 3 || data[0] != 0xFF || data[1] != 0xD8 || data[2] != 0xFF)
                     {
