@@ -320,10 +320,11 @@ namespace DorviraApi
                             LocationId = a.LocationId,
                             MetroId = a.MetroId,
                             Address = a.Address,
-                            Images = new AdImageCollection
+                            // An ad without photos comes without "images", as the client expects.
+                            Images = a.Images.Count == 0 ? null : new AdImageCollection
                                 {
                                     Count = a.Images.Count,
-                                    MainPack = a.Images.Select(i => ToImagePack(i, baseUrl)).FirstOrDefault()
+                                    MainPack = ToImagePack(a.Images[0], baseUrl)
                                 },
                             Status = a.Status,
                             Services = a.Highlighted ? new List<int> { 2 } : new List<int>(),
