@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Threading;
+using System.Windows;
 using Caliburn.Micro;
 using Dorvira.AppServices;
 using Dorvira.AppServices.Controllers;
@@ -87,6 +88,23 @@ namespace Dorvira.Example
 
         public void RegisterWithAppSettings(Type service, string appSettingsKey, Type implementation)
         {
+        }
+
+        /// <summary>
+        /// Waits, ten seconds at most, until the page on show has a view model of type T that meets the
+        /// condition (the view models load asynchronously), and returns it.
+        /// </summary>
+        public T WaitForPage<T>(Func<T, bool> condition) where T : class
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                var page = RootFrame.Content as FrameworkElement;
+                var viewModel = page == null ? null : page.DataContext as T;
+                if (viewModel != null && condition(viewModel))
+                    return viewModel;
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException(typeof(T).Name + " did not load.");
         }
 
         private void Configure()

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Threading;
 using Caliburn.Micro;
 using Dorvira.AppServices.ViewModels.Pages.AdDetails;
 using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
@@ -37,7 +36,7 @@ namespace Dorvira.Example
             // box answers with its first button, "yes", and the panorama follows.
             var host = new AppHost();
             host.Service.Launch();
-            var panorama = WaitFor<MainPanoramaViewModel>(host, vm => vm.IsLoaded);
+            var panorama = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
             Console.WriteLine("Город: " + panorama.City);
             Console.WriteLine("Категории: " + string.Join(", ", panorama.CategoriesViewModel.Categories.Select(c => c.Title)));
             Console.WriteLine("Последние объявления:");
@@ -46,7 +45,7 @@ namespace Dorvira.Example
 
             var first = panorama.AdsViewModel.Ads.First();
             panorama.AdsViewModel.GoToDetails(first);
-            var details = WaitFor<AdDetailsPivotViewModel>(host, vm => vm.IsLoaded || vm.ErrorText != null);
+            var details = host.WaitForPage<AdDetailsPivotViewModel>(vm => vm.IsLoaded || vm.ErrorText != null);
             var info = details.Items.OfType<AdInfoViewModel>().First();
             Console.WriteLine("Объявление {0}: {1}", details.Id, info.Title);
             Console.WriteLine("  цена: {0} {1}; продавец: {2}; место: {3}", info.Price, info.PriceMetric, info.Seller, info.Location);
@@ -55,22 +54,6 @@ namespace Dorvira.Example
             if (server != null)
                 server.DisposeAsync().AsTask().Wait();
             return 0;
-        }
-
-        /// <summary>
-        /// Waits (ten seconds at most) until the page on show has a view model of type T that meets the condition.
-        /// </summary>
-        private static T WaitFor<T>(AppHost host, Func<T, bool> condition) where T : class
-        {
-            for (var i = 0; i < 200; i++)
-            {
-                var page = host.RootFrame.Content as System.Windows.FrameworkElement;
-                var viewModel = page == null ? null : page.DataContext as T;
-                if (viewModel != null && condition(viewModel))
-                    return viewModel;
-                Thread.Sleep(50);
-            }
-            throw new TimeoutException(typeof(T).Name + " did not load.");
         }
     }
 }

@@ -46,6 +46,11 @@ namespace System.IO.IsolatedStorage
             return _values.Remove(key);
         }
 
+        public void Clear()
+        {
+            _values.Clear();
+        }
+
         public void Save()
         {
         }

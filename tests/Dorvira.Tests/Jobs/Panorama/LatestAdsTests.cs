@@ -1,0 +1,26 @@
+using System.Linq;
+using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
+using Dorvira.Tests.DataProvider;
+using Xunit;
+
+namespace Dorvira.Tests.Jobs.Panorama
+{
+    public class LatestAdsTests : JobTestBase
+    {
+        public LatestAdsTests(DorviraApiFixture api) : base(api)
+        {
+        }
+
+        [Fact]
+        public void The_panorama_shows_the_newest_ads_of_the_users_city()
+        {
+            var host = LaunchIn("78", "7801");
+
+            var panorama = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
+
+            Assert.Equal("САНКТ-ПЕТЕРБУРГ", panorama.City);
+            Assert.NotEmpty(panorama.AdsViewModel.Ads);
+            Assert.All(panorama.AdsViewModel.Ads, ad => Assert.InRange(ad.Coordinates.Lat, 59.0, 60.5));
+        }
+    }
+}
