@@ -28,7 +28,8 @@ namespace Caliburn.Micro
         public FrameAdapter(Frame frame, bool treatViewAsLoaded = false)
         {
             _frame = frame;
-            CreatePage = uri => new PhoneApplicationPage();
+            // A page's markup holds its LayoutRoot panel as the content.
+            CreatePage = uri => new PhoneApplicationPage { Content = new Grid() };
             _frame.Navigating += OnNavigating;
             _frame.Navigated += OnNavigated;
         }
