@@ -161,9 +161,7 @@ namespace Dorvira.AppServices.DataModels
                 // Quality 100 keeps the shrinking step from also adding compression loss.
                 image.SaveJpeg(ms, image.PixelWidth, image.PixelHeight, 0, 100);
                 ms.Position = 0;
-                // GetBuffer returns the whole internal buffer, which can be longer than the
-                // written bytes.
-                data = ms.GetBuffer();
+                data = ms.ToArray();
             }
 
             model.Data = data;

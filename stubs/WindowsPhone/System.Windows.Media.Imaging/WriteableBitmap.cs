@@ -1,14 +1,18 @@
-// Stand-in for Silverlight's System.Windows.Media.Imaging.WriteableBitmap (Windows Phone): the encoded bytes
-// and the size read from the picture's header.
+// Stand-in for Silverlight's System.Windows.Media.Imaging.WriteableBitmap (Windows Phone): the decoded pixels.
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
+
 namespace System.Windows.Media.Imaging
 {
     public sealed class WriteableBitmap : BitmapSource
     {
-        internal WriteableBitmap(byte[] data, int pixelWidth, int pixelHeight)
+        internal WriteableBitmap(Image<Rgba32> pixels)
         {
-            Data = data;
-            PixelWidth = pixelWidth;
-            PixelHeight = pixelHeight;
+            Pixels = pixels;
+            PixelWidth = pixels.Width;
+            PixelHeight = pixels.Height;
         }
+
+        internal Image<Rgba32> Pixels { get; private set; }
     }
 }

@@ -14,6 +14,8 @@ using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
 using Dorvira.Core;
 using Dorvira.Example;
 using Dorvira.Tests.DataProvider;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
 using Xunit;
 
 namespace Dorvira.Tests.Jobs.NewAd
@@ -36,11 +38,22 @@ namespace Dorvira.Tests.Jobs.NewAd
             Choose(form, "rooms", "2");
             Assert.Equal("Аренда", form.PriceTitle);
             Assert.Equal(8, form.MaxNumberOfPhotos);
-            var large = Jpeg(3000, 2000, 200 * 1024);
+            var large = new MemoryStream();
+            using (var picture = new Image<Rgb24>(1200, 900))
+            {
+                var random = new Random(1);
+                picture.ProcessPixelRows(rows =>
+                {
+                    for (var y = 0; y < rows.Height; y++)
+                        foreach (ref var pixel in rows.GetRowSpan(y))
+                            pixel = new Rgb24((byte) random.Next(256), (byte) y, 0);
+                });
+                picture.SaveAsJpeg(large);
+            }
             form.PhotoDataModel.PhotoSelected(new EventArgs<Stream>(new MemoryStream(Jpeg(320, 240, 2000))));
-            form.PhotoDataModel.PhotoSelected(new EventArgs<Stream>(new MemoryStream(large)));
+            form.PhotoDataModel.PhotoSelected(new EventArgs<Stream>(new MemoryStream(large.ToArray())));
             host.WaitForPage<NewAdPageViewModel>(vm => vm.CanProceedWithAdSubmission && vm.PhotoDataModel.Images.All(i => i.Id != null));
-            // The large one goes through PictureDecoder (whose stand-in keeps its size), the small one is kept.
+            // The large one is scaled down to 640 pixels by PictureDecoder, the small one is kept.
             Assert.IsType<BitmapImage>(form.PhotoDataModel.Images[0].ImageSource);
             Assert.IsType<WriteableBitmap>(form.PhotoDataModel.Images[1].ImageSource);
             form.AdTitle = "Двушка у метро";
@@ -54,7 +67,9 @@ namespace Dorvira.Tests.Jobs.NewAd
             var details = host.WaitForPage<AdDetailsPivotViewModel>(vm => vm.IsLoaded);
             var ad = Api.DataProvider.GetAdDetails(details.Id, false).Result;
             Assert.Equal("Двушка у метро", ad.Title);
-            Assert.Equal(large, new HttpClient().GetByteArrayAsync(ad.Images[1].BigImageUri).Result);
+            var uploaded = new HttpClient().GetByteArrayAsync(ad.Images[1].BigImageUri).Result;
+            Assert.Equal(new byte[] { 0xFF, 0xD9 }, uploaded.Skip(uploaded.Length - 2));
+            Assert.Equal(new[] { 640, 480 }, new[] { Image.Identify(uploaded).Width, Image.Identify(uploaded).Height });
             Assert.Contains(host.Container.ResolveNamed<IGenericStorage<Ad>>("MyAds").Items, a => a.Id == details.Id);
         }
 
