@@ -4,7 +4,7 @@
 // ViewModelLocator), sets the view model's properties named in the query string, activates it with the
 // navigation arguments and attaches the page as its view. The page left behind is deactivated, and closed
 // when left by Back or dropped from the back stack. A page returned to by Back is the same page with the same
-// view model, activated again. Views count as loaded at once (nothing is drawn).
+// view model, activated again. Views count as loaded at once (nothing is drawn): the page's Loaded is raised.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,7 +28,8 @@ namespace Caliburn.Micro
         public FrameAdapter(Frame frame, bool treatViewAsLoaded = false)
         {
             _frame = frame;
-            CreatePage = uri => new PhoneApplicationPage();
+            // A page's markup has a grid at its root (LayoutRoot).
+            CreatePage = uri => new PhoneApplicationPage { Content = new Grid() };
             _frame.Navigating += OnNavigating;
             _frame.Navigated += OnNavigated;
         }
@@ -114,6 +115,8 @@ namespace Caliburn.Micro
             var activate = page.DataContext as IActivate;
             if (activate != null)
                 activate.Activate(e);
+            // The page is in the tree now: its own Loaded handlers run before the view model hears of its view.
+            page.RaiseLoaded();
             var viewAware = page.DataContext as IViewAware;
             if (isNewPage && viewAware != null)
                 viewAware.AttachView(page);

@@ -53,6 +53,7 @@ namespace DorviraApi
                         Highlighted = i % 6 == 0,
                         Images = Enumerable.Range(1, i % 4).Select(k => string.Format("seed-{0}-{1}", i, k)).ToList(),
                         Params = template.Params ?? new Dictionary<string, string>(),
+                        NoSummary = template.NoSummary,
                         CreateDate = SeedDate.AddHours(-3 * i),
                         Views = i * 37 % 500
                     });
@@ -183,10 +184,13 @@ namespace DorviraApi
             get { return _ads.Count(a => a.Status == "Active"); }
         }
 
+        /// <summary>
+        /// An active ad by id; a closed, blocked, rejected or removed one is not found (404).
+        /// </summary>
         public StoredAd FindAd(string id)
         {
             var ad = _ads.FirstOrDefault(a => a.Id == id);
-            if (ad == null)
+            if (ad == null || ad.Status != "Active")
             {
                 throw ApiError.NotFound();
             }
@@ -373,7 +377,7 @@ namespace DorviraApi
                     Stats = new AdStats { Views = new AdViewsInfo { Today = ad.ViewsToday, Total = ad.Views } },
                     Params = new ParametersInfo
                         {
-                            Summary = summary.ToString(),
+                            Summary = ad.NoSummary ? null : summary.ToString(),
                             Map = ad.Params.Select(p => new ParameterValueInfo { Id = p.Key, Value = p.Value }).ToList()
                         },
                     Refs = refs
@@ -396,10 +400,19 @@ namespace DorviraApi
             return id;
         }
 
+        /// <summary>
+        /// An uploaded image, or a photo of a seed ad (the seed holds no files: its photo is a JPEG marker
+        /// and the photo's id); null for any other id.
+        /// </summary>
         public byte[] GetImage(string id)
         {
             byte[] data;
-            return _images.TryGetValue(id, out data) ? data : null;
+            if (_images.TryGetValue(id, out data))
+            {
+                return data;
+            }
+
+            return _ads.Any(a => a.Images.Contains(id)) ? new byte[] { 0xFF, 0xD8 }.Concat(Encoding.UTF8.GetBytes(id)).ToArray() : null;
         }
 
         public ImagePack ToImagePack(string imageId, string baseUrl)

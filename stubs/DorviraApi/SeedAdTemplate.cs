@@ -14,5 +14,10 @@ namespace DorviraApi
         /// Parameter id to value id (select) or text.
         /// </summary>
         public Dictionary<string, string> Params { get; set; }
+
+        /// <summary>
+        /// The server builds no parameters summary for these ads; the client lists the parameters itself.
+        /// </summary>
+        public bool NoSummary { get; set; }
     }
 }

@@ -34,6 +34,8 @@ namespace DorviraApi
 
         public Dictionary<string, string> Params { get; set; }
 
+        public bool NoSummary { get; set; }
+
         public DateTime CreateDate { get; set; }
 
         public int Views { get; set; }

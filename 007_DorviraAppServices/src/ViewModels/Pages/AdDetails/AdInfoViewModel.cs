@@ -145,10 +145,9 @@ namespace Dorvira.AppServices.ViewModels.Pages.AdDetails
                         List<ParameterValueInfo> data = adDetails.Params.Map;
                         collection.ApplyValueInfos(data);
 
-                        // Every item in the collection is cast to ParameterEditDataModel; an item
-                        // of any other type makes the cast yield null, and reading SelectedValue
-                        // then throws.
-                        var parameterDataModels = collection.Select(p => new ParameterDataModel() { Title = p.Title, Value = (p as ParameterEditDataModel).SelectedValue.LabelOnPicker });
+                        // Add parameters are never ranges: a select shows its chosen value, a text
+                        // or number parameter its text.
+                        var parameterDataModels = collection.Cast<ParameterEditDataModel>().Select(p => new ParameterDataModel() { Title = p.Title, Value = p.Values != null ? p.SelectedValue.LabelOnPicker : p.TextValue });
                         Parameters = parameterDataModels.ToList();
                     }
                     catch (NotFoundException)
