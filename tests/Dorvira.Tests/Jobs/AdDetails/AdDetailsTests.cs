@@ -48,8 +48,8 @@ namespace Dorvira.Tests.Jobs.AdDetails
             var details = OpenFromPanorama(LaunchIn("50", "5001"), "1014");
 
             var info = (AdInfoViewModel) details.Items[0];
-            Assert.Equal(new[] { "1-комнатная квартира", "Мария", "Москва", "м. Китай-город, пр. Мира, 15" },
-                         new[] { info.Title, info.Seller, info.Location, info.Address });
+            Assert.Equal(new[] { "1-комнатная квартира", "5616000", "руб.", "Мария", "Москва", "м. Китай-город, пр. Мира, 15" },
+                         new[] { info.Title, info.Price, info.PriceMetric, info.Seller, info.Location, info.Address });
             Assert.Matches(@"^\d+ \(сегодня \d+\)$", info.ViewsCount);
             Assert.Contains("Тип сделки: Продажа", info.ParamsSummary);
             Assert.Equal("Продаётся квартира, свободная продажа.", ((AdDescriptionViewModel) details.Items[1]).Description);
@@ -215,7 +215,7 @@ namespace Dorvira.Tests.Jobs.AdDetails
 
             details.PinToStart();
 
-            var tile = host.WaitForPage<AdDetailsPivotViewModel>(vm => ShellTile.ActiveTiles.Any(t => t.NavigationUri.ToString().EndsWith("Id=" + id)));
+            host.WaitForPage<AdDetailsPivotViewModel>(vm => ShellTile.ActiveTiles.Any(t => t.NavigationUri.ToString().EndsWith("Id=" + id)));
             host.RootFrame.GoBack();
             Assert.False(OpenFromPanorama(host, id).CanPinToStart);
         }
