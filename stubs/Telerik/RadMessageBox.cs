@@ -18,7 +18,7 @@ namespace Telerik.Windows.Controls
         }
 
         /// <summary>
-        /// Answers a box from its buttons' content, title and message with a button index, or -1 to dismiss it.
+        /// Answers a box from its buttons' content, title and message with a button index, or -1 to dismiss it; none answers with the first button.
         /// </summary>
         public static Func<IList<object>, string, string, int> Responder { get; set; }
 
@@ -35,7 +35,7 @@ namespace Telerik.Windows.Controls
             {
                 Shown.Add(message);
             }
-            var buttonIndex = Responder(buttonsContent.Cast<object>().ToList(), title, message);
+            var buttonIndex = Responder == null ? 0 : Responder(buttonsContent.Cast<object>().ToList(), title, message);
             if (closedHandler != null)
                 Deployment.Current.Dispatcher.BeginInvoke(() => closedHandler(new MessageBoxClosedEventArgs(buttonIndex)));
         }
