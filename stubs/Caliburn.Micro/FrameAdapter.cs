@@ -28,14 +28,15 @@ namespace Caliburn.Micro
         public FrameAdapter(Frame frame, bool treatViewAsLoaded = false)
         {
             _frame = frame;
-            CreatePage = uri => new PhoneApplicationPage();
+            CreatePage = uri => new PhoneApplicationPage { Content = new Grid() };
             _frame.Navigating += OnNavigating;
             _frame.Navigated += OnNavigated;
         }
 
         /// <summary>
-        /// Stand-in hook: makes the page shown for a URI (the phone would load its markup). A page that comes
-        /// with a DataContext keeps it; otherwise its view model is made through IoC.
+        /// Stand-in hook: makes the page shown for a URI (the phone would load its markup; by default an empty
+        /// page whose root is a Grid, as a page's markup has). A page that comes with a DataContext keeps it;
+        /// otherwise its view model is made through IoC.
         /// </summary>
         public Func<Uri, FrameworkElement> CreatePage { get; set; }
 
