@@ -1,5 +1,6 @@
 using System.Linq;
 using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
+using Dorvira.DomainEntities;
 using Dorvira.Tests.DataProvider;
 using Xunit;
 
@@ -21,6 +22,26 @@ namespace Dorvira.Tests.Jobs.Panorama
             Assert.Equal("САНКТ-ПЕТЕРБУРГ", panorama.City);
             Assert.NotEmpty(panorama.AdsViewModel.Ads);
             Assert.All(panorama.AdsViewModel.Ads, ad => Assert.InRange(ad.Coordinates.Lat, 59.0, 60.5));
+        }
+
+        [Fact]
+        public void Reload_brings_an_ad_posted_since()
+        {
+            var host = LaunchIn("66", "6601");
+            var panorama = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
+            var id = Api.DataProvider.CreateNewAd(new NewAdSubmissionInfo
+                {
+                    Title = "Мотоцикл Днепр",
+                    Description = "С коляской",
+                    Subcategory = new Category { Id = "12" },
+                    Location = new CityOrRegion { Id = "6601" },
+                    PersonalInformation = new AdPersonalInformation { Email = "ivan@example.org", Name = "Иван", Password = "secret" }
+                }).Result.Id;
+
+            panorama.SelectedPanoramaIndex = 1;
+            panorama.ReloadData().Wait();
+
+            Assert.Equal(id, panorama.AdsViewModel.Ads.First().Id);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Dorvira.Tests.Jobs.Settings
             host.RootFrame.GoBack();
 
             panorama = host.WaitForPage<MainPanoramaViewModel>(vm => vm.AdsViewModel.Ads.Count > 0
-                && vm.AdsViewModel.Ads.All(ad => ad.Coordinates.Lat < 57));
+                && vm.AdsViewModel.Ads.All(ad => ad.Coordinates.Lat < 56.5));
             Assert.Equal("МОСКВА", panorama.City);
         }
 
