@@ -1,0 +1,87 @@
+using System;
+using Caliburn.Micro;
+using Dorvira.AppServices.ViewModels.Pages.Map;
+using Dorvira.Example;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Controls.Maps;
+using Microsoft.Phone.Controls.Maps.Core;
+using Dorvira.Tests.DataProvider;
+using Xunit;
+
+namespace Dorvira.Tests.Jobs.Background
+{
+    public class TombstoningTests : JobTestBase
+    {
+        public TombstoningTests(DorviraApiFixture api) : base(api)
+        {
+        }
+
+        /// <summary>
+        /// The phone's tombstone: state saved on deactivation, the app rebuilt over the kept State, activated
+        /// as resurrected, and the page opened again at its URI.
+        /// </summary>
+        private static object Tombstone(ref AppHost host, string uri)
+        {
+            host.Service.Deactivate();
+            host = new AppHost(host.Service.State);
+            host.Service.Activate(false);
+            GiveTheMapAMode(host);
+            host.RootFrame.Navigate(new Uri(uri, UriKind.Relative));
+            return host.WaitForPage<object>(vm => true);
+        }
+
+        private static void GiveTheMapAMode(AppHost host)
+        {
+            // The map page's markup hands the map's mode to its view model; the stand-in page has no map.
+            ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage = page =>
+            {
+                var map = page.OriginalString.Contains("AdsMapPage") ? IoC.Get<AdsMapPageViewModel>() : null;
+                if (map != null)
+                    map.MapMode = new MapMode();
+                return new PhoneApplicationPage {DataContext = map};
+            };
+        }
+
+        [Theory]
+        [InlineData("/Views/Pages/MessagePage.xaml?AdId=1", null, "Message", "Ещё продаёте?")]
+        [InlineData("/Views/Pages/AdsListPage.xaml", null, "SearchQuery", "диван")]
+        [InlineData("/Views/Pages/AdsListPage.xaml", "GoToFilter", "OnlyWithPhoto", true)]
+        [InlineData("/Views/Pages/NewAdPage.xaml", null, "AdTitle", "Диван")]
+        [InlineData("/Views/Pages/AdPasswordPage.xaml", null, "PasswordAgain", "secret1")]
+        [InlineData("/Views/Pages/AdPasswordLoginPage.xaml", null, "Password", "secret1")]
+        public void A_page_comes_back_after_a_tombstone_as_it_was_left(string uri, string action, string property, object value)
+        {
+            var host = LaunchIn("50", "5001");
+            host.WaitForPage<object>(vm => true);
+            host.RootFrame.Navigate(new Uri(uri, UriKind.Relative));
+            var page = host.WaitForPage<Screen>(vm => vm.IsActive);
+            if (action != null)
+            {
+                page.GetType().GetMethod(action).Invoke(page, null);
+                page = host.WaitForPage<Screen>(vm => vm != page);
+            }
+            page.GetType().GetProperty(property).SetValue(page, value);
+
+            var restored = Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+
+            Assert.NotSame(page, restored);
+            Assert.Equal(value, restored.GetType().GetProperty(property).GetValue(restored));
+        }
+    
+        [Fact]
+        public void The_map_comes_back_on_the_area_it_showed()
+        {
+            var host = LaunchIn("50", "5001");
+            host.WaitForPage<object>(vm => true);
+            GiveTheMapAMode(host);
+            host.RootFrame.Navigate(new Uri("/Views/Pages/Map/AdsMapPage.xaml", UriKind.Relative));
+            var map = host.WaitForPage<AdsMapPageViewModel>(vm => vm.MapMode.Center != null);
+            map.GeoBounds = new LocationRect(map.MapMode.Center, 0.2, 0.1);
+            host.WaitForPage<AdsMapPageViewModel>(vm => vm.Ads != null);
+
+            var restored = (AdsMapPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+
+            Assert.Equal(map.GeoBounds.North, restored.MapMode.TargetBoundingRectangle.North);
+        }
+    }
+}
