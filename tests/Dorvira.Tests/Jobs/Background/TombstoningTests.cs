@@ -1,6 +1,11 @@
 using System;
+using System.IO;
+using System.Linq;
 using Caliburn.Micro;
+using Dorvira.AppServices.ViewModels.Pages;
+using Dorvira.AppServices.ViewModels.Pages.AdDetails;
 using Dorvira.AppServices.ViewModels.Pages.Map;
+using Dorvira.Core;
 using Dorvira.Example;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Controls.Maps;
@@ -82,6 +87,37 @@ namespace Dorvira.Tests.Jobs.Background
             var restored = (AdsMapPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
 
             Assert.Equal(map.GeoBounds.North, restored.MapMode.TargetBoundingRectangle.North);
+        }
+    
+        [Fact]
+        public void The_gallery_comes_back_on_the_photo_it_showed()
+        {
+            var host = LaunchIn("50", "5001");
+            host.WaitForPage<object>(vm => true);
+            host.RootFrame.Navigate(new Uri("/Views/Pages/AdDetails/AdDetailsPivot.xaml?Id=1003", UriKind.Relative));
+            var photos = host.WaitForPage<AdDetailsPivotViewModel>(vm => vm.IsLoaded).Items.OfType<AdPhotosViewModel>().Single();
+            photos.SelectPhoto(photos.Photos[1]);
+            var gallery = host.WaitForPage<AdGalleryPageViewModel>(vm => vm.SelectedPhotoUri != null);
+
+            var restored = (AdGalleryPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+
+            Assert.Equal(3, restored.Photos.Length);
+            Assert.Equal(gallery.Photos[1], restored.SelectedPhotoUri);
+        }
+
+        [Fact]
+        public void The_new_ads_photos_come_back_from_the_image_storage()
+        {
+            var host = LaunchIn("50", "5001");
+            host.WaitForPage<object>(vm => true);
+            host.RootFrame.Navigate(new Uri("/Views/Pages/NewAdPage.xaml", UriKind.Relative));
+            var newAd = host.WaitForPage<NewAdPageViewModel>(vm => vm.IsActive);
+            var photo = new byte[] {0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3};
+            newAd.PhotoDataModel.PhotoSelected(new EventArgs<Stream>(new MemoryStream(photo)));
+
+            var restored = (NewAdPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+
+            Assert.Equal(photo, restored.PhotoDataModel.Images.Single().Data);
         }
     }
 }
