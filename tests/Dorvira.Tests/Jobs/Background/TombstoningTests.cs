@@ -119,5 +119,17 @@ namespace Dorvira.Tests.Jobs.Background
 
             Assert.Equal(photo, restored.PhotoDataModel.Images.Single().Data);
         }
+    
+        [Fact]
+        public void The_cache_comes_back_from_the_isolated_store()
+        {
+            var host = LaunchIn("50", "5001");
+            host.WaitForPage<object>(vm => true);
+            var views = CachingTests.OpenAd(host, "");
+
+            Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+
+            Assert.Equal(views, host.WaitForPage<AdDetailsPivotViewModel>(vm => vm.IsLoaded).Items.OfType<AdInfoViewModel>().Single().ViewsCount);
+        }
     }
 }
