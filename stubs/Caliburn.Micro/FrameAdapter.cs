@@ -28,13 +28,14 @@ namespace Caliburn.Micro
         public FrameAdapter(Frame frame, bool treatViewAsLoaded = false)
         {
             _frame = frame;
-            CreatePage = uri => new PhoneApplicationPage();
+            CreatePage = uri => new PhoneApplicationPage {Content = new Grid()};
             _frame.Navigating += OnNavigating;
             _frame.Navigated += OnNavigated;
         }
 
         /// <summary>
-        /// Stand-in hook: makes the page shown for a URI (the phone would load its markup). A page that comes
+        /// Stand-in hook: makes the page shown for a URI (the phone would load its markup; by default a page
+        /// holding an empty Grid, as LayoutRoot). A page that comes
         /// with a DataContext keeps it; otherwise its view model is made through IoC.
         /// </summary>
         public Func<Uri, FrameworkElement> CreatePage { get; set; }

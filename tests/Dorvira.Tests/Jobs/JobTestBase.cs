@@ -4,6 +4,7 @@ using System.Linq;
 using Dorvira.AppServices.Controllers;
 using Dorvira.Example;
 using Dorvira.Tests.DataProvider;
+using Microsoft.Phone.Shell;
 using Microsoft.Phone.Tasks;
 using Telerik.Windows.Controls;
 using Xunit;
@@ -28,6 +29,8 @@ namespace Dorvira.Tests.Jobs
                 store.Remove();
             RadMessageBox.Responder = null;
             LaunchedTasks.Shown.Clear();
+            foreach (var tile in ShellTile.ActiveTiles)
+                tile.Delete();
         }
 
         protected DorviraApiFixture Api { get; private set; }
