@@ -72,7 +72,7 @@ namespace Dorvira.Tests.Jobs.Background
             Assert.NotSame(page, restored);
             Assert.Equal(value, restored.GetType().GetProperty(property).GetValue(restored));
         }
-    
+
         [Fact]
         public void The_map_comes_back_on_the_area_it_showed()
         {
@@ -88,7 +88,7 @@ namespace Dorvira.Tests.Jobs.Background
 
             Assert.Equal(map.GeoBounds.North, restored.MapMode.TargetBoundingRectangle.North);
         }
-    
+
         [Fact]
         public void The_gallery_comes_back_on_the_photo_it_showed()
         {
@@ -119,7 +119,7 @@ namespace Dorvira.Tests.Jobs.Background
 
             Assert.Equal(photo, restored.PhotoDataModel.Images.Single().Data);
         }
-    
+
         [Fact]
         public void The_cache_comes_back_from_the_isolated_store()
         {
