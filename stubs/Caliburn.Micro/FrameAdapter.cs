@@ -2,7 +2,8 @@
 // part of the phone that loads a page. The stand-in frame loads no pages, so on each navigation this adapter
 // puts a page into the frame (CreatePage), makes the page's view model through IoC (found by
 // ViewModelLocator), sets the view model's properties named in the query string, activates it with the
-// navigation arguments and attaches the page as its view. The page left behind is deactivated, and closed
+// navigation arguments, raises the page's Loaded (the page's own handlers run before the view model's
+// OnViewLoaded, as on the phone) and attaches the page as its view. The page left behind is deactivated, and closed
 // when left by Back or dropped from the back stack. A page returned to by Back is the same page with the same
 // view model, activated again. Views count as loaded at once (nothing is drawn).
 using System;
@@ -114,6 +115,7 @@ namespace Caliburn.Micro
             var activate = page.DataContext as IActivate;
             if (activate != null)
                 activate.Activate(e);
+            page.RaiseLoaded();
             var viewAware = page.DataContext as IViewAware;
             if (isNewPage && viewAware != null)
                 viewAware.AttachView(page);

@@ -1,0 +1,35 @@
+using System;
+using Dorvira.AppServices.ViewModels.Pages.Map;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Controls.Maps;
+using Microsoft.Phone.Controls.Maps.Core;
+
+namespace Dorvira.Tests.Jobs.Ads
+{
+    /// <summary>
+    /// The map page for the tests, in place of 008's AdsMapPage: on Loaded it hands its map's mode to the view
+    /// model, as AdsMapPage does; the visible box is the one set, else a 480 px square around the centre at
+    /// the zoom level set (256 px hold 360 degrees at zoom 0).
+    /// </summary>
+    public class MapTestPage : PhoneApplicationPage, IMapView
+    {
+        public MapTestPage()
+        {
+            Mode = new MapMode();
+            Loaded += (s, e) => ((AdsMapPageViewModel) DataContext).MapMode = Mode;
+        }
+
+        public MapMode Mode { get; private set; }
+
+        public LocationRect TargetRectangle
+        {
+            get
+            {
+                if (Mode.TargetBoundingRectangle != null || Mode.Center == null)
+                    return Mode.TargetBoundingRectangle ?? new LocationRect();
+                var degrees = 480 * 360 / (256 * Math.Pow(2, Mode.ZoomLevel));
+                return new LocationRect(Mode.Center, degrees, degrees);
+            }
+        }
+    }
+}

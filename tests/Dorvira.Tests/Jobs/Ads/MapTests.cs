@@ -1,0 +1,97 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using Dorvira.AppServices;
+using Dorvira.AppServices.Controllers;
+using Dorvira.AppServices.ViewModels.Pages;
+using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
+using Dorvira.AppServices.ViewModels.Pages.Map;
+using Dorvira.DomainEntities;
+using Dorvira.DomainLogic;
+using Dorvira.Example;
+using Dorvira.Tests.DataProvider;
+using Microsoft.Phone.Controls;
+using Xunit;
+
+namespace Dorvira.Tests.Jobs.Ads
+{
+    public class MapTests : JobTestBase
+    {
+        public MapTests(DorviraApiFixture api) : base(api)
+        {
+        }
+
+        [Fact]
+        public async Task The_map_of_a_category_shows_the_ads_in_view_around_the_city_and_goes_to_the_list_and_back()
+        {
+            var host = LaunchIn("50", "5001");
+            var categories = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).CategoriesViewModel;
+            await categories.LoadDataAsync();
+            categories.OpenCategorySelector(categories.Categories.Single(c => c.Id == "2"));
+            categories.SelectedSubcategory = categories.Subcategories.First();
+            var page = UseMapPage(host);
+            host.WaitForPage<AdsListPageViewModel>(vm => vm.CanGoToMap).GoToMap();
+
+            var map = host.WaitForPage<AdsMapPageViewModel>(vm => page.Mode.Center != null);
+            Assert.Equal(55.7558, page.Mode.Center.Latitude, 3);
+            Assert.Equal(11, page.Mode.ZoomLevel);
+            map.GeoBounds = page.TargetRectangle;
+            host.WaitForPage<AdsMapPageViewModel>(vm => vm.Ads != null);
+
+            var bounds = page.TargetRectangle;
+            var expected = (await Api.DataProvider.GetAds(new AdsRequestParametersContainer
+                {
+                    Filter = new AdSearchFilter {Category = new Category {Id = "2"}},
+                    GeoBounds = new GeoRect {NortWest = new GeoPoint(bounds.North, bounds.West), SouthEast = new GeoPoint(bounds.South, bounds.East)},
+                    Limit = 20
+                })).Ads.Select(a => a.Id).OrderBy(id => id);
+            Assert.NotEmpty(expected);
+            Assert.Equal(expected, map.Ads.Select(a => a.Id).OrderBy(id => id));
+            Assert.Equal(map.Ads.Count, map.AdsOnMapCount);
+            Assert.Equal(expected.Count(), map.AdsCount);
+
+            map.GoToList();
+            var list = host.WaitForPage<AdsListPageViewModel>(vm => vm != null);
+            Assert.Equal("НЕДВИЖИМОСТЬ", list.Title);
+            host.RootFrame.GoBack();
+            Assert.Same(map, host.WaitForPage<AdsMapPageViewModel>(vm => vm.IsActive));
+        }
+
+        [Theory]
+        [InlineData("1", false, 55.7577, 37.616)]
+        [InlineData(null, true, 56.3, 44.0)]
+        [InlineData(null, false, 58.0, 49.0)]
+        public void The_map_centres_on_the_metro_else_on_the_gps_position_else_on_the_country(string metroId, bool gps, double latitude, double longitude)
+        {
+            System.Environment.SetEnvironmentVariable("DORVIRA_GPS", gps ? "56.3,44.0" : null);
+            var settings = new Dorvira.AppServices.Impl.DorviraSettings(new Dorvira.PhoneServices.SettingsStorage());
+            settings.IsLocationSet = true;
+            settings.CanUseLocation = gps;
+            var host = metroId != null ? LaunchIn("50", "5001") : new AppHost();
+            host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
+            var page = UseMapPage(host);
+
+            // As the list's GoToMap hands its filter on.
+            var filter = new AdSearchFilter
+                {
+                    Location = host.Container.Resolve<ILocationController>().GetUserSelectedCity(),
+                    Metro = metroId == null ? null : new Metro {Id = metroId}
+                };
+            host.Container.Resolve<INavigationService>().UriFor<AdsMapPageViewModel>()
+                .WithParam(vm => vm.FilterTransientStorageKey, TransientStorage.Put(filter))
+                .Navigate();
+
+            host.WaitForPage<AdsMapPageViewModel>(vm => page.Mode.Center != null);
+            Assert.Equal(latitude, page.Mode.Center.Latitude, 3);
+            Assert.Equal(longitude, page.Mode.Center.Longitude, 3);
+        }
+
+        private static MapTestPage UseMapPage(AppHost host)
+        {
+            var page = new MapTestPage();
+            ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage =
+                uri => uri.OriginalString.Contains("AdsMapPage") ? page : new PhoneApplicationPage();
+            return page;
+        }
+    }
+}
