@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Caliburn.Micro;
 using Dorvira.AppServices.DataModels.Parameters;
 using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
+using Dorvira.AppServices.ViewModels.Pages.Map;
 using Dorvira.DomainEntities;
 using Dorvira.Example;
 using Dorvira.Tests.DataProvider;
@@ -56,6 +58,32 @@ namespace Dorvira.Tests.Jobs.Ads
             Assert.False(restored.Parameters.HasParameters);
             Assert.Null(restored.PriceParameter.From.TextValue);
             Assert.Equal(SortOrder.Date, restored.SelectedSortOrder.Value);
+        }
+
+        [Theory]
+        [InlineData("21", typeof(AdsMapPageViewModel))]
+        [InlineData("31", typeof(AdsListPageViewModel))]
+        public void Ready_from_the_map_returns_to_the_map_at_its_bounds_unless_the_subcategory_has_no_map(string subcategoryId, Type continuation)
+        {
+            var host = LaunchIn("50", "5001");
+            MapTestPage.Use(host);
+            host.Container.Resolve<INavigationService>().UriFor<AdsMapPageViewModel>().Navigate();
+            var map = (AdsMapPageViewModel) MapTestPage.WaitForView(host).DataContext;
+            var bounds = map.TargetGeoBounds;
+            map.GoToFilter();
+            var filter = host.WaitForPage<FilterPageViewModel>(vm => vm.IsLoaded);
+
+            filter.CategoryInfo.SelectCategory(subcategoryId.Substring(0, 1));
+            filter.CategoryInfo.SelectSubCategory(subcategoryId);
+            host.WaitForPage<FilterPageViewModel>(vm => vm.IsInitializedAndLoaded).Ready();
+
+            var next = host.WaitForPage<Screen>(vm => vm.GetType() == continuation);
+            Assert.Equal(subcategoryId, ((AdsPageViewModelBase) next).Filter.Subcategory.Id);
+            if (next is AdsMapPageViewModel)
+            {
+                Assert.Equal(bounds.North, ((MapTestPage) host.RootFrame.Content).Mode.TargetBoundingRectangle.North);
+                host.WaitForPage<AdsMapPageViewModel>(vm => vm.Ads != null);
+            }
         }
 
         private static ParameterEditDataModel WaitForParameter(AppHost host, string id)

@@ -1,5 +1,7 @@
 using System;
+using Caliburn.Micro;
 using Dorvira.AppServices.ViewModels.Pages.Map;
+using Dorvira.Example;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Controls.Maps;
 using Microsoft.Phone.Controls.Maps.Core;
@@ -20,6 +22,24 @@ namespace Dorvira.Tests.Jobs.Ads
         }
 
         public MapMode Mode { get; private set; }
+
+        /// <summary>
+        /// Makes the host show a new MapTestPage for each navigation to the map page.
+        /// </summary>
+        public static void Use(AppHost host)
+        {
+            ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage =
+                uri => uri.OriginalString.Contains("AdsMapPage") ? new MapTestPage() : new PhoneApplicationPage();
+        }
+
+        /// <summary>
+        /// Waits for the map page on show to have a view set.
+        /// </summary>
+        public static MapTestPage WaitForView(AppHost host)
+        {
+            host.WaitForPage<AdsMapPageViewModel>(vm => ((MapTestPage) host.RootFrame.Content).Mode.Center != null);
+            return (MapTestPage) host.RootFrame.Content;
+        }
 
         public LocationRect TargetRectangle
         {

@@ -10,7 +10,6 @@ using Dorvira.DomainEntities;
 using Dorvira.DomainLogic;
 using Dorvira.Example;
 using Dorvira.Tests.DataProvider;
-using Microsoft.Phone.Controls;
 using Xunit;
 
 namespace Dorvira.Tests.Jobs.Ads
@@ -29,10 +28,11 @@ namespace Dorvira.Tests.Jobs.Ads
             await categories.LoadDataAsync();
             categories.OpenCategorySelector(categories.Categories.Single(c => c.Id == "2"));
             categories.SelectedSubcategory = categories.Subcategories.First();
-            var page = UseMapPage(host);
+            MapTestPage.Use(host);
             host.WaitForPage<AdsListPageViewModel>(vm => vm.CanGoToMap).GoToMap();
 
-            var map = host.WaitForPage<AdsMapPageViewModel>(vm => page.Mode.Center != null);
+            var page = MapTestPage.WaitForView(host);
+            var map = (AdsMapPageViewModel) page.DataContext;
             Assert.Equal(55.7558, page.Mode.Center.Latitude, 3);
             Assert.Equal(11, page.Mode.ZoomLevel);
             map.GeoBounds = page.TargetRectangle;
@@ -68,8 +68,9 @@ namespace Dorvira.Tests.Jobs.Ads
             settings.IsLocationSet = true;
             settings.CanUseLocation = gps;
             var host = metroId != null ? LaunchIn("50", "5001") : new AppHost();
-            host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
-            var page = UseMapPage(host);
+            if (metroId == null)
+                host.Service.Launch();
+            MapTestPage.Use(host);
 
             // As the list's GoToMap hands its filter on.
             var filter = new AdSearchFilter
@@ -81,17 +82,9 @@ namespace Dorvira.Tests.Jobs.Ads
                 .WithParam(vm => vm.FilterTransientStorageKey, TransientStorage.Put(filter))
                 .Navigate();
 
-            host.WaitForPage<AdsMapPageViewModel>(vm => page.Mode.Center != null);
+            var page = MapTestPage.WaitForView(host);
             Assert.Equal(latitude, page.Mode.Center.Latitude, 3);
             Assert.Equal(longitude, page.Mode.Center.Longitude, 3);
-        }
-
-        private static MapTestPage UseMapPage(AppHost host)
-        {
-            var page = new MapTestPage();
-            ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage =
-                uri => uri.OriginalString.Contains("AdsMapPage") ? page : new PhoneApplicationPage();
-            return page;
         }
     }
 }
