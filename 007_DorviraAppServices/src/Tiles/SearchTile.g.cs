@@ -27,6 +27,7 @@ namespace Dorvira.AppServices.Tiles
             LayoutRoot = new Grid { Name = "LayoutRoot" };
             ContentBlock = new TextBlock { Name = "ContentBlock" };
             LayoutRoot.Children.Add(ContentBlock);
+            RegisterName("ContentBlock", ContentBlock);
             Content = LayoutRoot;
         }
     }
