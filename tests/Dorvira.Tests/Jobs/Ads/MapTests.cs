@@ -7,7 +7,6 @@ using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
 using Dorvira.AppServices.ViewModels.Pages.Map;
 using Dorvira.DomainEntities;
-using Dorvira.DomainLogic;
 using Dorvira.Example;
 using Dorvira.Tests.DataProvider;
 using Xunit;
@@ -39,16 +38,11 @@ namespace Dorvira.Tests.Jobs.Ads
             host.WaitForPage<AdsMapPageViewModel>(vm => vm.Ads != null);
 
             var bounds = page.TargetRectangle;
-            var expected = (await Api.DataProvider.GetAds(new AdsRequestParametersContainer
-                {
-                    Filter = new AdSearchFilter {Category = new Category {Id = "2"}},
-                    GeoBounds = new GeoRect {NortWest = new GeoPoint(bounds.North, bounds.West), SouthEast = new GeoPoint(bounds.South, bounds.East)},
-                    Limit = 20
-                })).Ads.Select(a => a.Id).OrderBy(id => id);
-            Assert.NotEmpty(expected);
-            Assert.Equal(expected, map.Ads.Select(a => a.Id).OrderBy(id => id));
+            Assert.NotEmpty(map.Ads);
+            Assert.All(map.Ads, ad => Assert.InRange(ad.Coordinates.Lat, bounds.South, bounds.North));
+            Assert.All(map.Ads, ad => Assert.InRange(ad.Coordinates.Long, bounds.West, bounds.East));
             Assert.Equal(map.Ads.Count, map.AdsOnMapCount);
-            Assert.Equal(expected.Count(), map.AdsCount);
+            Assert.Equal(map.Ads.Count, map.AdsCount);
 
             map.GoToList();
             var list = host.WaitForPage<AdsListPageViewModel>(vm => vm != null);

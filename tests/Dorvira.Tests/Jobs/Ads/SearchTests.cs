@@ -19,7 +19,7 @@ namespace Dorvira.Tests.Jobs.Ads
         }
 
         [Fact]
-        public async Task Suggestions_come_after_the_pause_and_the_search_narrows_the_list()
+        public async Task Suggestions_come_after_the_pause_and_a_search_narrows_the_list_or_empties_it()
         {
             var host = LaunchIn("78", null);
             host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).GoToSearch();
@@ -47,19 +47,10 @@ namespace Dorvira.Tests.Jobs.Ads
             Assert.NotEmpty(list.DataLoader.Items);
             Assert.All(list.DataLoader.Items, ad => Assert.Equal(expected.First().ToUpper(), ad.Title));
             Assert.True(list.CanSave);
-        }
-
-        [Fact]
-        public async Task A_search_that_finds_nothing_gives_an_empty_last_page()
-        {
-            var host = LaunchIn("50", "5001");
-            host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).GoToSearch();
-            var list = host.WaitForPage<AdsListPageViewModel>(vm => true);
 
             list.SearchQuery = "вертолёт";
             list.Search();
             await list.DataLoader.LoadDataAsync();
-
             Assert.Empty(list.DataLoader.Items);
             Assert.False(list.DataLoader.CanLoadMore);
         }
