@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Dorvira.Tests.PhoneServices
 {
+    [Collection("DorviraApi")]
     public class IsolatedStorageTests
     {
         [DataContract]

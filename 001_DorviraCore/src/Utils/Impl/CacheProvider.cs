@@ -56,7 +56,8 @@ namespace Dorvira.Core.Utils.Impl
                 if (Cache.TryGetValue(uri, out entity))
                     _entityFactory.Update(entity, uri, cacheLifetime, data, etag);
                 else
-                    Cache[uri] = _entityFactory.GetEntity(uri, cacheLifetime, data, etag);
+                    // A new entry goes into a copy, so a Cache being written to storage meanwhile is not changed under it.
+                    _cache = new Dictionary<Uri, CacheEntityBase>(Cache) {{uri, _entityFactory.GetEntity(uri, cacheLifetime, data, etag)}};
             }
         }
 
