@@ -29,6 +29,7 @@ namespace Dorvira.Tests.Jobs
                 store.Remove();
             RadMessageBox.Responder = null;
             LaunchedTasks.Shown.Clear();
+            System.Windows.MessageBox.Shown.Clear();
             foreach (var tile in ShellTile.ActiveTiles)
                 tile.Delete();
         }

@@ -32,7 +32,6 @@ namespace Dorvira.Tests.Jobs.AdDetails
     {
         public AdDetailsTests(DorviraApiFixture api) : base(api)
         {
-            MessageBox.Shown.Clear();
         }
 
         private static AdDetailsPivotViewModel OpenFromPanorama(AppHost host, string id)
@@ -228,13 +227,7 @@ namespace Dorvira.Tests.Jobs.AdDetails
             System.Environment.SetEnvironmentVariable("DORVIRA_GPS", "55.70,37.50");
             var host = LaunchIn("50", "5001");
             host.Container.Resolve<ISettings>().CanUseLocation = gpsAllowed;
-            // SingleAdMapPage hands its map's mode to the view model once loaded.
-            ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage = uri =>
-                {
-                    var page = new PhoneApplicationPage { Content = new Grid() };
-                    page.Loaded += (s, e) => { var map = page.DataContext as SingleAdMapPageViewModel; if (map != null) map.MapMode = new MapMode(); };
-                    return page;
-                };
+            MapTestPage.Use(host);
             var details = OpenFromPanorama(host, "1014");
             Assert.True(details.AllowMap && details.CanShowOnMap);
 

@@ -30,21 +30,9 @@ namespace Dorvira.Tests.Jobs.Background
             host.Service.Deactivate();
             host = new AppHost(host.Service.State);
             host.Service.Activate(false);
-            GiveTheMapAMode(host);
+            MapTestPage.Use(host);
             host.RootFrame.Navigate(new Uri(uri, UriKind.Relative));
             return host.WaitForPage<object>(vm => true);
-        }
-
-        private static void GiveTheMapAMode(AppHost host)
-        {
-            // The map page's markup hands the map's mode to its view model; the stand-in page has no map.
-            ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage = page =>
-            {
-                var map = page.OriginalString.Contains("AdsMapPage") ? IoC.Get<AdsMapPageViewModel>() : null;
-                if (map != null)
-                    map.MapMode = new MapMode();
-                return new PhoneApplicationPage {DataContext = map};
-            };
         }
 
         [Theory]
@@ -78,7 +66,7 @@ namespace Dorvira.Tests.Jobs.Background
         {
             var host = LaunchIn("50", "5001");
             host.WaitForPage<object>(vm => true);
-            GiveTheMapAMode(host);
+            MapTestPage.Use(host);
             host.RootFrame.Navigate(new Uri("/Views/Pages/Map/AdsMapPage.xaml", UriKind.Relative));
             var map = host.WaitForPage<AdsMapPageViewModel>(vm => vm.MapMode.Center != null);
             map.GeoBounds = new LocationRect(map.MapMode.Center, 0.2, 0.1);

@@ -24,7 +24,6 @@ namespace Dorvira.Tests.Jobs.NewAd
     {
         public NewAdTests(DorviraApiFixture api) : base(api)
         {
-            MessageBox.Shown.Clear();
         }
 
         [Fact]

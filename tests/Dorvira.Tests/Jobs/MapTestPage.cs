@@ -2,15 +2,16 @@ using System;
 using Caliburn.Micro;
 using Dorvira.AppServices.ViewModels.Pages.Map;
 using Dorvira.Example;
+using System.Windows.Controls;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Controls.Maps;
 using Microsoft.Phone.Controls.Maps.Core;
 
-namespace Dorvira.Tests.Jobs.Ads
+namespace Dorvira.Tests.Jobs
 {
     /// <summary>
-    /// The map page for the tests, in place of 008's AdsMapPage: on Loaded it hands its map's mode to the view
-    /// model, as AdsMapPage does; the visible box is the one set, else a 480 px square around the centre at
+    /// The map page for the tests, in place of 008's AdsMapPage and SingleAdMapPage: on Loaded it hands its map's
+    /// mode to the view model, as those pages do; the visible box is the one set, else a 480 px square around the centre at
     /// the zoom level set (256 px hold 360 degrees at zoom 0).
     /// </summary>
     public class MapTestPage : PhoneApplicationPage, IMapView
@@ -18,18 +19,24 @@ namespace Dorvira.Tests.Jobs.Ads
         public MapTestPage()
         {
             Mode = new MapMode();
-            Loaded += (s, e) => ((AdsMapPageViewModel) DataContext).MapMode = Mode;
+            Loaded += (s, e) =>
+            {
+                if (DataContext is AdsMapPageViewModel)
+                    ((AdsMapPageViewModel) DataContext).MapMode = Mode;
+                else
+                    ((SingleAdMapPageViewModel) DataContext).MapMode = Mode;
+            };
         }
 
         public MapMode Mode { get; private set; }
 
         /// <summary>
-        /// Makes the host show a new MapTestPage for each navigation to the map page.
+        /// Makes the host show a new MapTestPage for each navigation to a map page.
         /// </summary>
         public static void Use(AppHost host)
         {
             ((FrameAdapter) host.Container.Resolve<INavigationService>()).CreatePage =
-                uri => uri.OriginalString.Contains("AdsMapPage") ? new MapTestPage() : new PhoneApplicationPage();
+                uri => uri.OriginalString.Contains("MapPage") ? new MapTestPage() : new PhoneApplicationPage {Content = new Grid()};
         }
 
         /// <summary>
