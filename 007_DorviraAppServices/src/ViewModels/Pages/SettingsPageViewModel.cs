@@ -3,10 +3,10 @@ using Dorvira.AppServices.DataModels;
 using Dorvira.Core;
 
 using Caliburn.Micro;
-using DomainEntities = Dorvira.DomainEntities;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {
+    using Domain = Dorvira.DomainEntities;
     /// <summary>
     /// Edits the city or region and the GPS permission. Every choice is written straight to the
     /// controller or the settings.
@@ -59,13 +59,13 @@ namespace Dorvira.AppServices.ViewModels.Pages
             if(_locationController.City != null)
             {
                 var city = _locationController.City;
-                CityInfo.SelectedCity = new ListItemDataModel<DomainEntities.CityOrRegion>(city, city.Name, null);
+                CityInfo.SelectedCity = new ListItemDataModel<Domain.CityOrRegion>(city, city.Name, null);
             }
 
             if(_locationController.Region != null)
             {
                 var region = _locationController.Region;
-                CityInfo.SelectedRegion = new ListItemDataModel<DomainEntities.CityOrRegion>(region, region.Name, null);
+                CityInfo.SelectedRegion = new ListItemDataModel<Domain.CityOrRegion>(region, region.Name, null);
             }
 
             CityInfo.CitySelected += CityInfo_CitySelected;
@@ -73,10 +73,10 @@ namespace Dorvira.AppServices.ViewModels.Pages
             CityInfo.RegionSelected += CityInfo_CitySelected;
         }
 
-        private void CityInfo_CitySelected(DomainEntities.CityOrRegion obj)
+        private void CityInfo_CitySelected(Domain.CityOrRegion obj)
         {
             // The explicit casts turn the selected list items back into CityOrRegion values.
-            _locationController.SetLocation((DomainEntities.CityOrRegion)CityInfo.SelectedCity, (DomainEntities.CityOrRegion)CityInfo.SelectedRegion);
+            _locationController.SetLocation((Domain.CityOrRegion)CityInfo.SelectedCity, (Domain.CityOrRegion)CityInfo.SelectedRegion);
         }
     }
 }

@@ -6,11 +6,11 @@ using Dorvira.AppServices.Tombstoning.DTO;
 using Dorvira.AppServices.Controllers;
 
 using Caliburn.Micro;
-using DomainEntities = Dorvira.DomainEntities;
 using Dorvira.PhoneServices;
 
 namespace Dorvira.AppServices.ViewModels.Pages
 {
+    using Domain = Dorvira.DomainEntities;
     /// <summary>
     /// Lists saved search queries, opens one in the ads list and manages its Start-screen tile.
     /// </summary>
@@ -75,7 +75,7 @@ namespace Dorvira.AppServices.ViewModels.Pages
         
         public void OnItemClick(StoredQueryDataModel dataContext)
         {
-            DomainEntities.AdSearchFilter filter = dataContext.Value;
+            Domain.AdSearchFilter filter = dataContext.Value;
             // The filter is passed through TransientStorage keys rather than in the page URI.
             string filterKey = TransientStorage.Put(filter);
             // The subcategory is used when set, otherwise the category.
