@@ -43,10 +43,9 @@ namespace System.Windows.Media.Imaging
                 {
                     throw new NotSupportedException("Only http(s) images are loaded: " + uri);
                 }
-                var data = await _client.GetByteArrayAsync(uri);
+                await _client.GetByteArrayAsync(uri);
                 Dispatcher.BeginInvoke(() =>
                 {
-                    Data = data;
                     if (ImageOpened != null)
                     {
                         ImageOpened(this, new RoutedEventArgs());

@@ -1,5 +1,5 @@
-// Stand-in for Silverlight's System.Windows.Media.Imaging.BitmapSource (Windows Phone): keeps the encoded
-// bytes; pixels are not decoded.
+// Stand-in for Silverlight's System.Windows.Media.Imaging.BitmapSource (Windows Phone): the picture's size;
+// nothing is drawn, so a source set from a stream is read but not kept.
 using System.IO;
 
 namespace System.Windows.Media.Imaging
@@ -11,20 +11,11 @@ namespace System.Windows.Media.Imaging
         public int PixelHeight { get; internal set; }
 
         /// <summary>
-        /// The encoded picture as last read by SetSource.
-        /// </summary>
-        internal byte[] Data { get; set; }
-
-        /// <summary>
         /// Reads the stream from its position to the end.
         /// </summary>
         public void SetSource(Stream streamSource)
         {
-            using (var buffer = new MemoryStream())
-            {
-                streamSource.CopyTo(buffer);
-                Data = buffer.ToArray();
-            }
+            streamSource.CopyTo(Stream.Null);
         }
     }
 }
