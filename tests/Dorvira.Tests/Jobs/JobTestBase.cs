@@ -1,7 +1,10 @@
 using System;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Threading.Tasks;
 using Dorvira.AppServices.Controllers;
+using Dorvira.AppServices.ViewModels.Pages;
+using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
 using Dorvira.Example;
 using Dorvira.Tests.DataProvider;
 using Microsoft.Phone.Shell;
@@ -35,6 +38,18 @@ namespace Dorvira.Tests.Jobs
         }
 
         protected DorviraApiFixture Api { get; private set; }
+
+        /// <summary>
+        /// Opens the list of a root category's ads as the panorama does: its selector, "all subcategories".
+        /// </summary>
+        protected static async Task<AdsListPageViewModel> OpenCategoryList(AppHost host, string categoryId)
+        {
+            var categories = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).CategoriesViewModel;
+            await categories.LoadDataAsync();
+            categories.OpenCategorySelector(categories.Categories.Single(c => c.Id == categoryId));
+            categories.SelectedSubcategory = categories.Subcategories.First();
+            return host.WaitForPage<AdsListPageViewModel>(vm => true);
+        }
 
         /// <summary>
         /// Launches the app with the user's location set to the city (and its region) of the seed data, or

@@ -20,12 +20,7 @@ namespace Dorvira.Tests.Jobs.Ads
         public async Task A_category_chosen_on_the_panorama_lists_its_ads_of_the_users_city()
         {
             var host = LaunchIn("50", "5001");
-            var categories = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).CategoriesViewModel;
-            await categories.LoadDataAsync();
-
-            categories.OpenCategorySelector(categories.Categories.Single(c => c.Id == "2"));
-            categories.SelectedSubcategory = categories.Subcategories.First();
-            var list = host.WaitForPage<AdsListPageViewModel>(vm => true);
+            var list = await OpenCategoryList(host, "2");
             await list.DataLoader.LoadDataAsync();
 
             var expected = (await Api.DataProvider.GetAds(new AdsRequestParametersContainer

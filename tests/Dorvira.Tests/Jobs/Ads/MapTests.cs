@@ -23,11 +23,8 @@ namespace Dorvira.Tests.Jobs.Ads
         public async Task The_map_of_a_category_shows_the_ads_in_view_around_the_city_and_goes_to_the_list_and_back()
         {
             var host = LaunchIn("50", "5001");
-            var categories = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).CategoriesViewModel;
-            await categories.LoadDataAsync();
-            categories.OpenCategorySelector(categories.Categories.Single(c => c.Id == "2"));
-            categories.SelectedSubcategory = categories.Subcategories.First();
             MapTestPage.Use(host);
+            await OpenCategoryList(host, "2");
             host.WaitForPage<AdsListPageViewModel>(vm => vm.CanGoToMap).GoToMap();
 
             var page = MapTestPage.WaitForView(host);

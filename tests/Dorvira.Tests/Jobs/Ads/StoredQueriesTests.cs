@@ -19,11 +19,7 @@ namespace Dorvira.Tests.Jobs.Ads
         public async Task A_saved_search_is_listed_with_its_summary_opened_pinned_opened_from_its_tile_and_deleted()
         {
             var host = LaunchIn("50", null);
-            var categories = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded).CategoriesViewModel;
-            await categories.LoadDataAsync();
-            categories.OpenCategorySelector(categories.Categories.Single(c => c.Id == "2"));
-            categories.SelectedSubcategory = categories.Subcategories.First();
-            var list = host.WaitForPage<AdsListPageViewModel>(vm => true);
+            var list = await OpenCategoryList(host, "2");
             list.SearchQuery = "квартира";
             list.Search();
             await list.DataLoader.LoadDataAsync();
