@@ -51,8 +51,8 @@ namespace Dorvira.Example
         public event Action<object> Activated;
 
         /// <summary>
-        /// Starts the app as the phone does: a new application service, holding the phone state kept over a
-        /// tombstone when one is given, the frame, the composition and the first page. The phone's Launching or
+        /// Starts the app as the phone does: a new application and application service, the latter holding the
+        /// phone state kept over a tombstone when one is given, the frame, the composition and the first page. The phone's Launching or
         /// Activated comes after, through Service.
         /// </summary>
         public AppHost(IDictionary<string, object> tombstonedState = null)
@@ -67,6 +67,7 @@ namespace Dorvira.Example
             Service.Activated += (s, e) => OnActivate(e);
             Service.Deactivated += (s, e) => OnDeactivate();
             Service.Closing += (s, e) => _container.Resolve<ImageStorage>().Clear();
+            new Application().UnhandledException += OnUnhandledException;
             IoC.GetInstance = GetInstance;
             IoC.GetAllInstances = type => new[] {GetInstance(type, null)};
             IoC.BuildUp = instance => { };
@@ -175,13 +176,15 @@ namespace Dorvira.Example
         }
 
         /// <summary>
-        /// AppBootstrapper.OnUnhandledException: what the exception handler does not handle goes to analytics.
+        /// AppBootstrapper.OnUnhandledException: what the exception handler does not handle goes to analytics, and
+        /// every error is marked handled, so the app goes on.
         /// </summary>
-        public void OnUnhandledException(Exception exception)
+        private void OnUnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
         {
             DorviraExceptionHandler handler = _container.Resolve<DorviraExceptionHandler>();
-            if (!handler.Handle(exception))
-                _container.Resolve<IAnalytics>().LogError(exception);
+            if (!handler.Handle(e.ExceptionObject))
+                _container.Resolve<IAnalytics>().LogError(e.ExceptionObject);
+            e.Handled = true;
         }
 
         private void OnLaunch()

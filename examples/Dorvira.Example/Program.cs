@@ -12,7 +12,8 @@ namespace Dorvira.Example
     /// <summary>
     /// Shows what Dorvira's first screens show for a GPS position: the nearest city, the categories and the
     /// latest ads of that city, and the details of the first of them, through their view models. The server is
-    /// stubs/DorviraApi, started here on a free 127.0.0.1 port unless DORVIRA_URL is set.
+    /// stubs/DorviraApi, started here on a free 127.0.0.1 port unless DORVIRA_URL is set. When the first screen
+    /// does not come, it prints the messages that the app showed and exits with 1.
     /// </summary>
     public static class Program
     {
@@ -36,7 +37,18 @@ namespace Dorvira.Example
             // box answers with its first button, "yes", and the panorama follows.
             var host = new AppHost();
             host.Service.Launch();
-            var panorama = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
+            MainPanoramaViewModel panorama;
+            try
+            {
+                panorama = host.WaitForPage<MainPanoramaViewModel>(vm => vm.IsLoaded);
+            }
+            catch (TimeoutException)
+            {
+                Console.Error.WriteLine("The first screen did not come. The app showed:");
+                foreach (var message in System.Windows.MessageBox.Shown)
+                    Console.Error.WriteLine("  " + message);
+                return 1;
+            }
             Console.WriteLine("Город: " + panorama.City);
             Console.WriteLine("Категории: " + string.Join(", ", panorama.CategoriesViewModel.Categories.Select(c => c.Title)));
             Console.WriteLine("Последние объявления:");

@@ -1,7 +1,10 @@
 // Stand-in for Silverlight's System.Windows.Threading.Dispatcher (Windows Phone): one UI "thread" for the app.
 // Work runs at once on the calling thread; work posted while other work runs is queued and runs right after
-// it, in order, as the phone's message loop would. Work from other threads waits its turn.
+// it, in order, as the phone's message loop would. Work from other threads waits its turn. While work runs,
+// the dispatcher's synchronization context is current, and an exception escaping the work goes to
+// Application.UnhandledException.
 using System.Collections.Generic;
+using System.Threading;
 
 namespace System.Windows.Threading
 {
@@ -39,7 +42,7 @@ namespace System.Windows.Threading
                 {
                     while (_queue.Count > 0)
                     {
-                        _queue.Dequeue()();
+                        Run(_queue.Dequeue());
                     }
                 }
                 finally
@@ -52,6 +55,23 @@ namespace System.Windows.Threading
         public void BeginInvoke(Delegate d, params object[] args)
         {
             BeginInvoke(() => d.DynamicInvoke(args));
+        }
+
+        private void Run(Action work)
+        {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(this));
+            try
+            {
+                work();
+            }
+            catch (Exception e) when (Application.Current.OnUnhandledException(e))
+            {
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
         }
     }
 }
