@@ -6,6 +6,13 @@ namespace Caliburn.Micro
 {
     public static class Execute
     {
+        /// <summary>
+        /// Nothing to keep: the stand-in phone's one dispatcher runs work on the calling thread.
+        /// </summary>
+        public static void InitializeWithDispatcher()
+        {
+        }
+
         public static void OnUIThread(Action action)
         {
             action();

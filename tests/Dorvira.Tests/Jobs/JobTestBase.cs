@@ -16,8 +16,8 @@ namespace Dorvira.Tests.Jobs
 {
     /// <summary>
     /// A job runs on a fresh phone (no settings, an empty isolated store, every dialog answered with its
-    /// first button), against the server stand-in of the DorviraApi collection, in the app composed as
-    /// AppBootstrapper composes it (Dorvira.Example.AppHost).
+    /// first button), against the server stand-in of the DorviraApi collection, in the app started through 008's
+    /// AppBootstrapper (Dorvira.Example.AppHost).
     /// </summary>
     [Collection("DorviraApi")]
     public abstract class JobTestBase
