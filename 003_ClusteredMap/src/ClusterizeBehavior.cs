@@ -146,9 +146,11 @@ namespace ClusteredMap
         {
             _clusterizer = new Clusterizer<IGeoLocatable>();
 
-            // Every ItemsSource entry must implement IGeoLocatable, or the Cast throws.
+            // Every ItemsSource entry must implement IGeoLocatable, or the Cast throws. A null
+            // ItemsSource leaves the map without pins.
             _clusterizer.Initialize(
-                ItemsSource.Cast<IGeoLocatable>().ToList(), AssociatedObject.ZoomLevel);
+                (ItemsSource ?? new List<IGeoLocatable>()).Cast<IGeoLocatable>().ToList(),
+                AssociatedObject.ZoomLevel);
         }
 
         public IList ItemsSource

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Device.Location;
+using System.Windows.Controls;
 using ClusteredMap;
 using Microsoft.Phone.Controls.Maps;
+using Microsoft.Phone.Controls.Maps.Core;
 using Xunit;
 
 namespace Dorvira.Tests.ClusteredMap
@@ -40,6 +42,22 @@ namespace Dorvira.Tests.ClusteredMap
             var empty = new Clusterizer<Point>();
             empty.Initialize(new List<Point>(), 5);
             Assert.Empty(empty.GetLayer(5, out zoom));
+        }
+
+        [Fact]
+        public void ClearingTheItemsSourceRemovesThePins()
+        {
+            var map = new MapCore { ZoomLevel = 10, BoundingRectangle = new LocationRect { North = 56, West = 37, South = 55, East = 38 } };
+            var behavior = new ClusterizeBehavior();
+            behavior.Attach(map);
+            behavior.PushpinRequested += (s, e) => e.Control = new Grid { Tag = e.Locatable };
+            behavior.ItemsSource = new List<Point> { new Point(55.75, 37.61) };
+            var layer = (MapLayer) map.Children[0];
+            Assert.Single(layer.Children);
+
+            behavior.ItemsSource = null;
+
+            Assert.Empty(layer.Children);
         }
 
         [Theory]
