@@ -10,7 +10,7 @@ namespace Dorvira.DomainLogic
         /// any substring of that shape passes.
         /// </summary>
         static readonly Regex EmailRegex = new Regex(
-            "(.+)@(.+){1,}\\.(.+){2,}",
+            "(.+)@(.+)\\.(.{2,})",
             RegexOptions.Compiled);
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Dorvira.DomainLogic;
 using Xunit;
 
@@ -14,6 +16,15 @@ namespace Dorvira.Tests.DomainLogic
         public void IsEmailValid(string email, bool expected)
         {
             Assert.Equal(expected, Validation.IsEmailValid(email));
+        }
+
+        [Fact]
+        public void IsEmailValidReturnsAtOnceForALongAddressWithoutADotAfterTheAt()
+        {
+            var check = Task.Run(() => Validation.IsEmailValid("ivan.petrov@mailserver-of-the-moscow-office-ru"));
+
+            Assert.True(check.Wait(TimeSpan.FromSeconds(5)));
+            Assert.False(check.Result);
         }
     }
 }
