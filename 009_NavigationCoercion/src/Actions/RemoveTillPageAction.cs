@@ -15,10 +15,10 @@ namespace NavigationCoercion.Actions
 
         internal override void PerformRemoval(PhoneApplicationFrame frame)
         {
-            // Newest entries are removed until the newest remaining one has exactly this page
-            // path. The comparison is exact, so a query string prevents a match, and an emptied
-            // back stack makes First throw.
-            while (frame.BackStack.First().Source.ToString() != this._pageType)
+            // Newest entries are removed until the newest remaining one is this page, matched by
+            // prefix as the patterns match, so a query string does not prevent a match. Without
+            // the page, the whole back stack is removed.
+            while (frame.BackStack.Any() && !frame.BackStack.First().Source.ToString().StartsWith(this._pageType))
             {
                 frame.RemoveBackEntry();
             }

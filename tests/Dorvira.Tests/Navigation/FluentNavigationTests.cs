@@ -41,6 +41,7 @@ namespace Dorvira.Tests.Navigation
         [InlineData("Location Main", "")]
         [InlineData("Main NewAd Message Details", "Main")]
         [InlineData("Main NewAd Details", "NewAd Main")]
+        [InlineData("List NewAd Message Details", "")]
         [InlineData("Main List Map", "Main")]
         [InlineData("Main List Filter", "List Main")]
         public void BackStackIsTrimmedAsTheAppRegisters(string visited, string expectedBackStack)
