@@ -6,12 +6,12 @@ namespace Dorvira.DomainLogic.Converters
     public static class HtmlTagRemover
     {
         /// <summary>
-        /// The first alternative removes a tag together with its content up to the matching close
-        /// tag, found through backreference \1; the second removes self-closing tags. An unclosed
-        /// opening tag is left in place.
+        /// The first alternative removes a tag together with its content, line breaks included, up
+        /// to the matching close tag, found through backreference \1; the second removes
+        /// self-closing tags. An unclosed opening tag is left in place.
         /// </summary>
         static readonly Regex HtmlTagsWithContentRegex = new Regex(
-            "(?:<([a-z]+).*?>.*?<\\/\\1>)|(?:<[a-z]+.*?\\/>)"
+            "(?:<([a-z]+).*?>(?s:.*?)<\\/\\1>)|(?:<[a-z]+.*?\\/>)"
             , RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         static readonly Regex HtmlTagsWithoutContentRegex = new Regex(

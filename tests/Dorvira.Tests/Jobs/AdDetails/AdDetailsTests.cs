@@ -93,12 +93,14 @@ namespace Dorvira.Tests.Jobs.AdDetails
             Assert.Equal(new[] { "+7 921 000-00-03", "Мария (1-комнатная квартира)" }, new[] { call.PhoneNumber, call.DisplayName });
         }
 
-        [Fact]
-        public void An_ad_without_a_phone_cannot_be_called()
+        /// <summary>
+        /// Posts an ad without a phone through the server and opens its details.
+        /// </summary>
+        private AdDetailsPivotViewModel OpenNewAd(string description)
         {
             var id = Api.DataProvider.CreateNewAd(new NewAdSubmissionInfo
                 {
-                    Title = "Ноутбук", Description = "Почти новый", Price = "20000",
+                    Title = "Ноутбук", Description = description, Price = "20000",
                     Subcategory = new Category { Id = "32" }, Location = new CityOrRegion { Id = "5001" },
                     Parameters = new Dictionary<string, ParameterValueInfo>(),
                     PersonalInformation = new AdPersonalInformation { Email = "ivan@example.org", Name = "Иван", Password = "secret" }
@@ -106,10 +108,24 @@ namespace Dorvira.Tests.Jobs.AdDetails
             var host = LaunchIn("50", "5001");
             host.Container.Resolve<INavigationService>().UriFor<AdDetailsPivotViewModel>().WithParam(vm => vm.Id, id).Navigate();
 
-            var details = host.WaitForPage<AdDetailsPivotViewModel>(vm => vm.IsLoaded);
+            return host.WaitForPage<AdDetailsPivotViewModel>(vm => vm.IsLoaded);
+        }
+
+        [Fact]
+        public void An_ad_without_a_phone_cannot_be_called()
+        {
+            var details = OpenNewAd("Почти новый");
 
             Assert.False(details.CanDialNumber);
             Assert.True(details.CanSendMessage);
+        }
+
+        [Fact]
+        public void The_description_is_shown_without_its_tagged_parts()
+        {
+            var details = OpenNewAd("Почти новый.<div>Торг\nуместен</div>");
+
+            Assert.Equal("Почти новый.", ((AdDescriptionViewModel) details.Items[1]).Description);
         }
 
         [Fact]
