@@ -20,8 +20,9 @@ namespace NavigationCoercion.Actions
             // the page the user was leaving.
             frame.Dispatcher.BeginInvoke(() =>
             {
-                // cross your fingers there's not previous query string var.
-                var pageWithParam = string.Format("{0}?{1}={2}", this._page, this._keyName, frame.CurrentSource);
+                // The return address is escaped, so its own query string stays inside the value.
+                var pageWithParam = string.Format("{0}?{1}={2}", this._page, this._keyName,
+                    Uri.EscapeDataString(frame.CurrentSource.ToString()));
                 frame.Navigate(new Uri(pageWithParam, UriKind.Relative));
             });
         }
