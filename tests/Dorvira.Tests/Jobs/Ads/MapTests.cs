@@ -22,6 +22,8 @@ namespace Dorvira.Tests.Jobs.Ads
         [Fact]
         public async Task The_map_of_a_category_shows_the_ads_in_view_around_the_city_and_goes_to_the_list_and_back()
         {
+            System.Environment.SetEnvironmentVariable("DORVIRA_GPS", "55.70,37.50");
+            new Dorvira.AppServices.Impl.DorviraSettings(new Dorvira.PhoneServices.SettingsStorage()).CanUseLocation = true;
             var host = LaunchIn("50", "5001");
             MapTestPage.Use(host);
             await OpenCategoryList(host, "2");
@@ -32,7 +34,7 @@ namespace Dorvira.Tests.Jobs.Ads
             Assert.Equal(55.7558, page.Mode.Center.Latitude, 3);
             Assert.Equal(11, page.Mode.ZoomLevel);
             map.GeoBounds = page.TargetRectangle;
-            host.WaitForPage<AdsMapPageViewModel>(vm => vm.Ads != null);
+            host.WaitForPage<AdsMapPageViewModel>(vm => vm.Ads != null && vm.IsUserLocationAvailable);
 
             var bounds = page.TargetRectangle;
             Assert.NotEmpty(map.Ads);
@@ -44,8 +46,10 @@ namespace Dorvira.Tests.Jobs.Ads
             map.GoToList();
             var list = host.WaitForPage<AdsListPageViewModel>(vm => vm != null);
             Assert.Equal("НЕДВИЖИМОСТЬ", list.Title);
+            // The user moves meanwhile, and the map shows where to once it is back.
+            System.Environment.SetEnvironmentVariable("DORVIRA_GPS", "55.80,37.60");
             host.RootFrame.GoBack();
-            Assert.Same(map, host.WaitForPage<AdsMapPageViewModel>(vm => vm.IsActive));
+            Assert.Same(map, host.WaitForPage<AdsMapPageViewModel>(vm => vm.IsActive && vm.UserLocation.Latitude == 55.80));
         }
 
         [Theory]

@@ -139,9 +139,14 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            // The GPS is started only with the user's consent. OnDeactivate unsubscribes and stops
-            // it in every case.
             IsLocationUsageAllowedByUser = _settings.CanUseLocation;
+        }
+
+        // The GPS is started only with the user's consent, and on every activation, because
+        // OnDeactivate unsubscribes and stops it each time the page is left.
+        protected override void OnActivate(System.Windows.Navigation.NavigationEventArgs navMode = null)
+        {
+            base.OnActivate(navMode);
             if (IsLocationUsageAllowedByUser)
             {
                 _gpsNavigator.LocationChanged += UserLocationChanged;

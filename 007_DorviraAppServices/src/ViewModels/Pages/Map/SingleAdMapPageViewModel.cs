@@ -108,12 +108,12 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
         }
 
         /// <summary>
-        /// GPS is subscribed here only when the settings allow location. OnDeactivate unsubscribes
-        /// and stops the GPS every time.
+        /// GPS is subscribed here, on each activation, only when the settings allow location.
+        /// OnDeactivate unsubscribes and stops the GPS every time.
         /// </summary>
-        protected override void OnInitialize()
+        protected override void OnActivate(System.Windows.Navigation.NavigationEventArgs navMode = null)
         {
-            base.OnInitialize();
+            base.OnActivate(navMode);
 
             if (_settings.CanUseLocation)
             {
