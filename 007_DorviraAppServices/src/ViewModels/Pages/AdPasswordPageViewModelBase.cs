@@ -8,6 +8,7 @@ using Dorvira.AppServices.Tombstoning.DTO;
 using Dorvira.AppServices.ViewModels.Pages.AdDetails;
 using Dorvira.DomainLogic;
 using Dorvira.DomainEntities;
+using Dorvira.DomainEntities.Parameters;
 
 using Caliburn.Micro;
 using System;
@@ -130,7 +131,18 @@ namespace Dorvira.AppServices.ViewModels.Pages
             if (ex.Error.Messages.TryGetValue("params", out parameterErrors))
             {
 
-                var categoryParameters = await _dataProvider.GetAddParameters(SubmissionData.Subcategory.Id);
+                List<CategoryParameter> categoryParameters;
+                try
+                {
+                    categoryParameters = await _dataProvider.GetAddParameters(SubmissionData.Subcategory.Id);
+                }
+                catch (Exception)
+                {
+                    // The request failed: the busy indicator started in CreateAd is stopped before
+                    // the error goes on to the app's handler.
+                    _busyIndicator.StopWork();
+                    throw;
+                }
                 var paramModels = _parameterController.CreateDataModelsForValues(SubmissionData.Parameters.Values, categoryParameters);
 
                 // Errors whose id matches no parameter model are dropped by the join.
