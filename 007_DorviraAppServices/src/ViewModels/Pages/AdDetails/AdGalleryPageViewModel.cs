@@ -91,9 +91,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.AdDetails
                 // array; when it is not found, the first photo is shown instead.
                 var index = photos.IndexOf(SelectedPhoto);
                 index = index == -1 ? 0 : index;
-                // If the selected key exists but the photos key does not, Photos is null and this
-                // line throws.
-                if (Photos.Length > 0)
+                if (Photos != null && Photos.Length > 0)
                 {
                     SelectedPhotoUri = Photos[index];
                 }
