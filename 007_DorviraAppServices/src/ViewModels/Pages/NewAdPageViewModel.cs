@@ -451,6 +451,12 @@ namespace Dorvira.AppServices.ViewModels.Pages
 					}
 					catch (NotFoundException)
 					{
+						// A not-found that arrives after a newer selection is discarded too.
+						if (cancellationToken.IsCancellationRequested)
+						{
+							return;
+						}
+
 						// A subcategory with no parameters is reported as NotFoundException; it is
 						// treated as an empty parameter set, not as an error.
 						Parameters = _parameterCollectionFactory.CreateEmpty();
@@ -466,7 +472,12 @@ namespace Dorvira.AppServices.ViewModels.Pages
 				}
 				finally
 				{
-					_busyIndicator.IsBusy = false;
+					// A cancelled load was cleared by the registration above, and the newer load
+					// now owns the indicator.
+					if (!cancellationToken.IsCancellationRequested)
+					{
+						_busyIndicator.IsBusy = false;
+					}
 				}
 			}
 			else
@@ -491,13 +502,14 @@ namespace Dorvira.AppServices.ViewModels.Pages
 			PhotoDataModel.MaxPhotos = MaxNumberOfPhotos;
 
 			// A missing default price means the category has no price, so the field is hidden and
-			// the price is then left out of the submission.
+			// the price is then left out of the submission; otherwise it is shown again.
 			if (_properties.Price.GetDefault() == null)
 			{
 				ShowPrice = false;
 			}
 			else
 			{
+				ShowPrice = true;
 				var priceProperty = _parameterController
 					.GetPropertyValueForCurrentParameters(Parameters, _properties.Price);
 
@@ -592,11 +604,11 @@ namespace Dorvira.AppServices.ViewModels.Pages
 				PhotoIds = PhotoDataModel.Images.Select(i => i.Id).ToList()
 			};
 
-			// Each parameter may yield several value infos; ToDictionary keys by parameter Id, so
-			// a parameter with more than one value would throw on the duplicate key.
+			// Each parameter may yield several value infos (a range gives its two ends), so they
+			// are keyed by the id each value info names.
 			info.Parameters = Parameters
 				.SelectMany(parameter => parameter.GetValueInfos(),
-							(parameter, parameterInfo) => new { parameter.Id, Info = parameterInfo })
+							(parameter, parameterInfo) => new { Id = parameterInfo.ParameterId, Info = parameterInfo })
 				.ToDictionary(x => x.Id, x => x.Info);
 
 			return info;
