@@ -535,12 +535,27 @@ namespace Dorvira.AppServices.ViewModels.Pages
             }
             catch (NotFoundException)
             {
+                // A subcategory without search parameters loads as an empty set, unless a newer
+                // selection has superseded this load.
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    return;
+                }
+
                 Parameters = _parameterCollectionFactory.CreateEmpty();
+                ApplyDynamicProperties();
+                _areParamsLoaded = true;
+                IsInitializedAndLoaded = true;
+                Initialized();
             }
             finally
             {
-                _busyIndicator.IsBusy = false;
-               
+                // A superseded load was cleared by the registration above, and the newer load now
+                // owns the indicator.
+                if (!cancellationToken.IsCancellationRequested)
+                {
+                    _busyIndicator.IsBusy = false;
+                }
             }
         }
 
