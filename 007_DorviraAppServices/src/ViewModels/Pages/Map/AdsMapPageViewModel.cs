@@ -39,6 +39,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
         private GeoCoordinate _userLocation;
         private bool _isLocationUsageAllowedByUser;
         private IMapView _mapView;
+        private AdsRequestParametersContainer _lastAdsRequest;
 
         public AdsMapPageViewModel(ListDataLoaderFactory listDataLoaderFactory, IDorviraDataProvider dorviraDataProvider, AdController adController,
             INavigationService navigationService, IGenericStorage<Tombstoning.DTO.AdSearchFilter> favoritesStorage, IGlobalBusyIndicatorManager busyIndicator, IAnalytics analytics,
@@ -230,6 +231,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
                     },
                 Limit = ADS_LIMIT
             };
+            _lastAdsRequest = adsRequestParameters;
             AdsPage adsPage;
 
             // запросим список с сервера
@@ -247,6 +249,12 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
             finally
             {
                 BusyIndicator.IsBusy = false;
+            }
+
+            // ответ на запрос, после которого уже отправлен новый, устарел: его объявления не показываем
+            if (adsRequestParameters != _lastAdsRequest)
+            {
+                return;
             }
 
             // преобразуем полученные объявления в карта-дата модель и записываем в переменную, которую хранит View 
