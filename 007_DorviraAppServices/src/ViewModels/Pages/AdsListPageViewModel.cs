@@ -158,6 +158,8 @@ namespace Dorvira.AppServices.ViewModels.Pages
 
         protected void InitializeDataLoader()
         {
+            // A new search pages from a new snapshot, not from the previous search's timestamp.
+            _pagingTimestamp = null;
             DataLoader.Init();
         }
 
