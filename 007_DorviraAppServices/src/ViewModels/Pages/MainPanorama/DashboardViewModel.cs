@@ -134,10 +134,11 @@ namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama
 
 		private async Task LoadDataAsync(bool useCache = true)
 		{
-			// With no own ads stored the dashboard is left as it was and the busy indicator is
-			// never raised.
+			// With no own ads stored the tiles are cleared and the busy indicator is never
+			// raised.
 			if (!_myAdStorage.Any())
 			{
+				Ads.Clear();
 				return;
 			}
 
