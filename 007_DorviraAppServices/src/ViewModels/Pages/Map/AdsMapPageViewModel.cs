@@ -39,6 +39,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
         private GeoCoordinate _userLocation;
         private bool _isLocationUsageAllowedByUser;
         private IMapView _mapView;
+        private AdsRequestParametersContainer _lastAdsRequest;
 
         public AdsMapPageViewModel(ListDataLoaderFactory listDataLoaderFactory, IDorviraDataProvider dorviraDataProvider, AdController adController,
             INavigationService navigationService, IGenericStorage<Tombstoning.DTO.AdSearchFilter> favoritesStorage, IGlobalBusyIndicatorManager busyIndicator, IAnalytics analytics,
@@ -139,9 +140,14 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            // The GPS is started only with the user's consent. OnDeactivate unsubscribes and stops
-            // it in every case.
             IsLocationUsageAllowedByUser = _settings.CanUseLocation;
+        }
+
+        // The GPS is started only with the user's consent, and on every activation, because
+        // OnDeactivate unsubscribes and stops it each time the page is left.
+        protected override void OnActivate(System.Windows.Navigation.NavigationEventArgs navMode = null)
+        {
+            base.OnActivate(navMode);
             if (IsLocationUsageAllowedByUser)
             {
                 _gpsNavigator.LocationChanged += UserLocationChanged;
@@ -225,6 +231,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
                     },
                 Limit = ADS_LIMIT
             };
+            _lastAdsRequest = adsRequestParameters;
             AdsPage adsPage;
 
             // запросим список с сервера
@@ -242,6 +249,12 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
             finally
             {
                 BusyIndicator.IsBusy = false;
+            }
+
+            // ответ на запрос, после которого уже отправлен новый, устарел: его объявления не показываем
+            if (adsRequestParameters != _lastAdsRequest)
+            {
+                return;
             }
 
             // преобразуем полученные объявления в карта-дата модель и записываем в переменную, которую хранит View 
