@@ -60,12 +60,13 @@ namespace Dorvira.App.Controls.Selectors
 			DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
 		{
 			var citySelector = (CitySelector)dependencyObject;
-			citySelector.OnItemsChanged((System.Collections.Generic.IEnumerable<ListItemDataModel<CityOrRegion>>)dependencyPropertyChangedEventArgs.NewValue);
 
-			// Only a list that is already shown needs its highlight refreshed. Otherwise the next
-			// list reads the values when it is built.
-			if (citySelector._currentSelector != null)
+			// Only a region list that is already shown takes the new regions and needs its highlight
+			// refreshed. A shown city list keeps its cities, and the next list reads the values when
+			// it is built.
+			if (citySelector._currentSelector != null && citySelector._state == CitySelectorState.Regions)
 			{
+				citySelector._currentSelector.Items = (System.Collections.Generic.IEnumerable<ListItemDataModel<CityOrRegion>>)dependencyPropertyChangedEventArgs.NewValue;
 				citySelector._currentSelector.RefreshSelection(citySelector.SelectedRegion);
 			}
 		}
@@ -141,9 +142,9 @@ namespace Dorvira.App.Controls.Selectors
 		protected override void OnItemsChanged(System.Collections.Generic.IEnumerable<ListItemDataModel<CityOrRegion>> newValue)
 		{
 			base.OnItemsChanged(newValue);
-			// If no list is shown yet, nothing needs updating. The next ItemSelector is built from
-			// Items directly.
-			if (_currentSelector != null)
+			// If no city list is shown, nothing needs updating: a shown region list keeps its regions,
+			// and the next city list is built from Items directly.
+			if (_currentSelector != null && _state == CitySelectorState.Cities)
 			{
 				_currentSelector.Items = newValue;
 				_currentSelector.RefreshSelection(SelectedItem);
