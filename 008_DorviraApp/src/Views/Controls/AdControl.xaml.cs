@@ -28,13 +28,14 @@ namespace Dorvira.App.Views.Controls
         }
         
         /// <summary>
-        /// Runs on every change of Ad. UpdateUI reads Ad without a null check, so setting Ad to
-        /// null throws.
+        /// Runs on every change of Ad. UpdateUI reads Ad without a null check, so it runs only for
+        /// an Ad; one set back to null, as when a recycled row is unbound, leaves the control as it was.
         /// </summary>
         private static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             var adControl = (AdControl) dependencyObject;
-            adControl.UpdateUI();
+            if (adControl.Ad != null)
+                adControl.UpdateUI();
         }
 
         private void UpdateUI()
@@ -60,10 +61,9 @@ namespace Dorvira.App.Views.Controls
             }
             else
             {
-                // Removing an element is one-way. If a later Ad sets this marker or these labels
-                // again, they stay off screen, because UpdateUI only sets Visibility or Text and
-                // never re-adds them.
-                ImageGrid.Children.Remove(PremiumMarker);
+                // Collapsed rather than removed, so a recycled control shows this marker or these
+                // labels again for a later Ad that has them.
+                PremiumMarker.Visibility = Visibility.Collapsed;
             }
 
             TitleText.Text = Ad.Title;
@@ -72,19 +72,21 @@ namespace Dorvira.App.Views.Controls
             {
                 // The formatted amount and the price unit are joined with a single space.
                 PriceText.Text = MoneyConverter.GetMoneyString(Ad.Price) + " " + Ad.PriceMetric;
+                PriceText.Visibility = Visibility.Visible;
             }
             else
             {
-                LabelsPanel.Children.Remove(PriceText);
+                PriceText.Visibility = Visibility.Collapsed;
             }
 
             if (!string.IsNullOrWhiteSpace(Ad.Address))
             {
                 AddressText.Text = Ad.Address;
+                AddressText.Visibility = Visibility.Visible;
             }
             else
             {
-                LabelsPanel.Children.Remove(AddressText);
+                AddressText.Visibility = Visibility.Collapsed;
             }
 
             TimestampText.Text = Ad.CreateDate.ToString();
@@ -92,10 +94,11 @@ namespace Dorvira.App.Views.Controls
             if (!string.IsNullOrWhiteSpace(Ad.Location))
             {
                 LocationText.Text = Ad.Location;
+                LocationText.Visibility = Visibility.Visible;
             }
             else
             {
-                LabelsPanel.Children.Remove(LocationText);
+                LocationText.Visibility = Visibility.Collapsed;
             }
 
             RootGrid.Opacity = StatusToOpacityConverter.Convert(Ad.Status);
