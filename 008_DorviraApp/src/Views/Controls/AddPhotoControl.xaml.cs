@@ -203,6 +203,7 @@ namespace Dorvira.App.Views.Controls
 
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
         {
+            _page.BackKeyPress -= PageOnBackKeyPress;
             _frame.OrientationChanged -= FrameOnOrientationChanged;
         }
 
@@ -272,12 +273,17 @@ namespace Dorvira.App.Views.Controls
 
         /// <summary>
         /// Unsubscribing before subscribing stops a collection that is set twice from being handled
-        /// twice. The handler is never removed from a previous collection. Existing items are added
-        /// as tiles without clearing the current ones.
+        /// twice. The previous collection is unsubscribed and its tiles removed, as on a Reset,
+        /// before the new items are added as tiles; a null source leaves no photo tiles.
         /// </summary>
         private static void ItemsSourcePropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             var addPhotoControl = (AddPhotoControl)dependencyObject;
+
+            var oldCollection = dependencyPropertyChangedEventArgs.OldValue as INotifyCollectionChanged;
+            if (oldCollection != null)
+                oldCollection.CollectionChanged -= addPhotoControl.ItemsSourceOnCollectionChanged;
+            addPhotoControl.ItemsSourceOnCollectionChanged(addPhotoControl, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
             // Only an INotifyCollectionChanged source keeps the tiles in sync after the first
             // fill.
@@ -287,6 +293,9 @@ namespace Dorvira.App.Views.Controls
                 observableCollection.CollectionChanged -= addPhotoControl.ItemsSourceOnCollectionChanged;
                 observableCollection.CollectionChanged += addPhotoControl.ItemsSourceOnCollectionChanged;
             }
+
+            if (addPhotoControl.ItemsSource == null)
+                return;
 
             foreach (object item in addPhotoControl.ItemsSource)
             {
