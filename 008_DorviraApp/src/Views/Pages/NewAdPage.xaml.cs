@@ -18,6 +18,8 @@ namespace Dorvira.App.Views.Pages
         /// </summary>
         private readonly Thickness _portraitTitleMargin;
 
+        private IFluentAppBar<NewAdPageViewModel> _fluentAppBar;
+
         public NewAdPage()
         {
             InitializeComponent();
@@ -78,15 +80,19 @@ namespace Dorvira.App.Views.Pages
         private void PageLoaded(object sender, RoutedEventArgs e)
         {
             // The first button submits the ad and is enabled only while CanProceedWithAdSubmission
-            // is true.
-            AppBar
-                .Setup<NewAdPageViewModel>(this)
-                .First((btn, vm) => vm.ProceedWithAdSubmission(), vm => vm.CanProceedWithAdSubmission);
+            // is true. Loaded fires again when the page comes back, as from the photo chooser, so
+            // the bar is set up once and the handlers below are removed before they are added.
+            if (_fluentAppBar == null)
+                _fluentAppBar = AppBar
+                    .Setup<NewAdPageViewModel>(this)
+                    .First((btn, vm) => vm.ProceedWithAdSubmission(), vm => vm.CanProceedWithAdSubmission);
 
             // photo
+            ViewModel.PhotoDataModel.SelectPhoto -= PhotoControl.SelectPhoto;
             ViewModel.PhotoDataModel.SelectPhoto += PhotoControl.SelectPhoto;
             // Two-way wiring: the view model asks the control to pick a photo, and the control
             // reports the chosen photo back.
+            PhotoControl.PhotoSelected -= ViewModel.PhotoDataModel.PhotoSelected;
             PhotoControl.PhotoSelected += ViewModel.PhotoDataModel.PhotoSelected;
         }
 
