@@ -25,6 +25,8 @@ namespace Dorvira.App.Views.Pages
 
         private SendTransition _sendTransition;
 
+        private IFluentAppBar<MessagePageViewModel> _fluentAppBar;
+
         public MessagePage()
         {
             InitializeComponent();
@@ -50,10 +52,14 @@ namespace Dorvira.App.Views.Pages
 
         private void PageLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
-            AppBar
-                .Setup<MessagePageViewModel>(this)
-                .First(Send, vm => vm.CanSend);
+            // Loaded fires again when the page comes back, so the bar is set up once and the
+            // handler is removed before it is added; otherwise one tap would send twice.
+            if (_fluentAppBar == null)
+                _fluentAppBar = AppBar
+                    .Setup<MessagePageViewModel>(this)
+                    .First(Send, vm => vm.CanSend);
 
+            ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
             ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
         }
 
