@@ -28,10 +28,9 @@ namespace Dorvira.App.Controls
 			element.SetValue(VisibilityProperty, value);
 		}
 
-		public static bool GetVisibility(UIElement element)
+		public static Visibility GetVisibility(UIElement element)
 		{
-			// The stored value is a Visibility, so this cast to bool fails at run time.
-			return (bool)element.GetValue(VisibilityProperty);
+			return (Visibility)element.GetValue(VisibilityProperty);
 		}
 	}
 }
