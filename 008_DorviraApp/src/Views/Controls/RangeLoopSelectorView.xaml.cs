@@ -136,10 +136,12 @@ namespace Dorvira.App.Views.Controls
 
 		private void UpdateSelectedIndicies()
 		{
-			// Both sources must be set here. A value missing from its source gives -1 and leaves
-			// that wheel unselected.
-			FromLoop.SelectedIndex = FromItemsSource.IndexOf(FromValue);
-			ToLoop.SelectedIndex = ToItemsSource.IndexOf(ToValue);
+			// A wheel whose source is not set yet is left alone. A value missing from its source
+			// gives -1 and leaves that wheel unselected.
+			if (FromItemsSource != null)
+				FromLoop.SelectedIndex = FromItemsSource.IndexOf(FromValue);
+			if (ToItemsSource != null)
+				ToLoop.SelectedIndex = ToItemsSource.IndexOf(ToValue);
 		}
 		
 		public interface ITextExtractor
