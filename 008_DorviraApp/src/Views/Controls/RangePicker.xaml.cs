@@ -89,7 +89,7 @@ namespace Dorvira.App.Views.Controls
             var comparableTo = this.ToValue as IComparable;
             // Stored values are swapped into ascending order before the popup opens, so it never
             // starts with from above to.
-            if (comparableFrom != null && comparableTo != null && comparableFrom.CompareTo(comparableTo) == 1)
+            if (comparableFrom != null && comparableTo != null && comparableFrom.CompareTo(comparableTo) > 0)
             {
                 
                 var tmp = FromValue;
@@ -110,9 +110,9 @@ namespace Dorvira.App.Views.Controls
         {
             var comparableFrom = this.SelectorView.FromValue as IComparable;
             var comparableTo = this.SelectorView.ToValue as IComparable;
-            // Unlike the tap handler, this assumes both selector values are non-null and
-            // IComparable, otherwise a NullReferenceException is thrown.
-            if (comparableFrom.CompareTo(comparableTo) == 1)
+            // As in the tap handler, values that are not IComparable, or are null, are kept in the
+            // order given.
+            if (comparableFrom != null && comparableTo != null && comparableFrom.CompareTo(comparableTo) > 0)
             {
                 var tmp = this.SelectorView.ToValue;
                 this.SelectorView.ToValue = this.SelectorView.FromValue;
