@@ -46,6 +46,8 @@ namespace Dorvira.App.Views.Pages
         void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
             // Subscribed on Loaded because DataContext is only read here, not in the constructor.
+            // Removed first, since Loaded fires again each time the page comes back.
+            ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
             ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
         }
 
@@ -71,6 +73,18 @@ namespace Dorvira.App.Views.Pages
                 SystemTray.ForegroundColor = Color.FromArgb(255, 255, 255, 254);
             }
 		}
+
+        /// <summary>
+        /// Coming back makes the shared brush transparent again, unless the open selector needs the
+        /// theme background.
+        /// </summary>
+        protected override void OnNavigatedTo(NavigationEventArgs e)
+        {
+            base.OnNavigatedTo(e);
+
+            if (!CitySelector.IsOpen)
+                _phoneBackgroundBrush.Color = Colors.Transparent;
+        }
 
         /// <summary>
         /// Navigating away restores the shared brush so other pages keep the theme background.
