@@ -221,8 +221,9 @@ namespace Dorvira.App.Controls.Selectors
                 selector.Open();
             else
             {
-                // With CloseAfterSelection false, clearing IsOpen leaves the window open.
-                if (selector.CloseAfterSelection)
+                // With CloseAfterSelection false, clearing IsOpen leaves the window open. Outside
+                // the Content state the clearing comes from ApplyState, which is already closing.
+                if (selector.CloseAfterSelection && selector._state == SelectorState.Content)
                     selector.Close();
             }
         }
@@ -271,8 +272,8 @@ namespace Dorvira.App.Controls.Selectors
                 // no window to close.
                 case SelectorState.NotOpenedYet:
                     _popup.IsOpen = false;
-                    // Changing IsOpen here re-enters IsOpenChanged, which calls Close when
-                    // CloseAfterSelection is true.
+                    // Changing IsOpen here re-enters IsOpenChanged, which leaves the close to this
+                    // call, so Closed is raised once.
                     IsOpen = false;
                     Closed(this, EventArgs.Empty);
                     break;
