@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Dorvira.AppServices.DataModels.Parameters;
+using Telerik.Windows.Controls;
 
 namespace Dorvira.App.Views.Controls
 {
@@ -32,11 +33,15 @@ namespace Dorvira.App.Views.Controls
         private void ApplyParameter(ParameterEditDataModel parameter)
         {
             DataContext = parameter;
-            // Requires a non-null parameter; a null value throws here. The required-value template
-            // is used only when the list is long enough to open as a popup instead of inline.
-            if (parameter.IsRequired == true && parameter.Values.Count > Picker.InlineModeThreshold)
+            // The required-value template is used only when the list is long enough to open as a
+            // popup instead of inline; a null or other parameter gets the picker's own template back.
+            if (parameter != null && parameter.IsRequired == true && parameter.Values.Count > Picker.InlineModeThreshold)
             {
                 Picker.PopupItemTemplate = (DataTemplate)Resources["RequiredParameter"];
+            }
+            else
+            {
+                Picker.ClearValue(RadListPicker.PopupItemTemplateProperty);
             }
         }
     }
