@@ -69,7 +69,7 @@ namespace Dorvira.App.Controls
 			PlayCloseAnimation(() =>
 			{
 				base.OnItemTap(item, container, originalSource, hitPoint);
-				IsHitTestVisible = false;
+				IsHitTestVisible = true;
 			});
 		}
 
