@@ -18,6 +18,8 @@ namespace Dorvira.App.Views.Pages
             typeof(AboutPage),
             new PropertyMetadata(false, PropertyChangedCallback));
 
+        private IFluentAppBar<AboutPageViewModel> _fluentAppBar;
+
         public AboutPage()
         {
             InitializeComponent();
@@ -28,9 +30,12 @@ namespace Dorvira.App.Views.Pages
 
         private void AboutPage_Loaded(object sender, RoutedEventArgs e)
         {
-            AppBar.Setup<AboutPageViewModel>(this)
-                .First((b, vm) => vm.SendEmail())
-                .Second((b, vm) => vm.RateApp());
+            // Loaded fires again when the page comes back, as from the mail or store task, so the
+            // bar is set up once and each tap runs once.
+            if (_fluentAppBar == null)
+                _fluentAppBar = AppBar.Setup<AboutPageViewModel>(this)
+                    .First((b, vm) => vm.SendEmail())
+                    .Second((b, vm) => vm.RateApp());
         }
 
         private void InitializeBindings()
@@ -65,13 +70,16 @@ namespace Dorvira.App.Views.Pages
         }
 
         /// <summary>
-        /// Runs on every change, including a change back to false, and each run plays the slide-in
-        /// and makes the counter visible.
+        /// Runs on every change: a change to true plays the slide-in and makes the counter visible,
+        /// and a change back to false hides it.
         /// </summary>
         private static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             var control = (AboutPage)dependencyObject;
-            control.ShowCounter();
+            if ((bool)dependencyPropertyChangedEventArgs.NewValue)
+                control.ShowCounter();
+            else
+                control.CounterContainer.Visibility = Visibility.Collapsed;
         }
     }
 }
