@@ -125,9 +125,10 @@ namespace Dorvira.App.Views.Controls
             if (_isSearchOpen)
             {
                 var storyboard = (Storyboard)Resources["SearchDisappearAnimation"];
-                // The Completed handler is added on every close, so after several closes the text
-                // is cleared once per subscription; clearing waits for the animation so the text
-                // stays visible while it fades.
+                // The Completed handler is removed before it is added, so the storyboard shared by
+                // every close holds one; clearing waits for the animation so the text stays visible
+                // while it fades.
+                storyboard.Completed -= OnDisappearAnimationCompleted;
                 storyboard.Completed += OnDisappearAnimationCompleted;
                 storyboard.Begin();
 
