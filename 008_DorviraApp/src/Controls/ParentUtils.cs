@@ -17,10 +17,22 @@ namespace Dorvira.App.Controls
 		private static void PropertyChangedCallback(DependencyObject dependencyObject,
 			DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
 		{
-			// Throws when the element has no RadDataBoundListBoxItem ancestor, including when it
-			// is not yet in the visual tree.
-			var radDataBoundListBoxItem = dependencyObject.Ancestors<RadDataBoundListBoxItem>().First();
-			radDataBoundListBoxItem.Visibility = (Visibility)dependencyPropertyChangedEventArgs.NewValue;
+			// An element not yet in its row, as while a template loads, passes the value on once it
+			// is loaded.
+			var radDataBoundListBoxItem = dependencyObject.Ancestors<RadDataBoundListBoxItem>().FirstOrDefault();
+			if (radDataBoundListBoxItem != null)
+				radDataBoundListBoxItem.Visibility = (Visibility)dependencyPropertyChangedEventArgs.NewValue;
+			else if (dependencyObject is FrameworkElement)
+				((FrameworkElement)dependencyObject).Loaded += ElementOnLoaded;
+		}
+
+		private static void ElementOnLoaded(object sender, RoutedEventArgs routedEventArgs)
+		{
+			var element = (FrameworkElement)sender;
+			element.Loaded -= ElementOnLoaded;
+			var radDataBoundListBoxItem = element.Ancestors<RadDataBoundListBoxItem>().FirstOrDefault();
+			if (radDataBoundListBoxItem != null)
+				radDataBoundListBoxItem.Visibility = GetVisibility(element);
 		}
 
 		public static void SetVisibility(UIElement element, Visibility value)
