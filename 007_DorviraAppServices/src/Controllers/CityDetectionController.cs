@@ -9,7 +9,7 @@ namespace Dorvira.AppServices.Controllers
 {
     /// <summary>
     /// Turns a callback-based GPS fix into a task that resolves to the nearest city, or to null
-    /// when no location or city is available.
+    /// when no location or city is available; any other failure of the request faults the task.
     /// </summary>
     public class CityDetectionController
     {
@@ -50,6 +50,10 @@ namespace Dorvira.AppServices.Controllers
             catch (NotFoundException)
             {
                 task.SetResult(null);
+            }
+            catch (System.Exception e)
+            {
+                task.SetException(e);
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Dorvira.AppServices.DataModels
 
         /// <summary>
         /// Turns the callback-based GPS lookup into a task; the result is null when the position or
-        /// city is unknown.
+        /// city is unknown, and any other failure of the request faults the task.
         /// </summary>
         public Task<CityRegionPair> Detect()
         {
@@ -46,6 +46,10 @@ namespace Dorvira.AppServices.DataModels
             catch (NotFoundException)
             {
                 task.SetResult(null);
+            }
+            catch (Exception e)
+            {
+                task.SetException(e);
             }
         }
     }

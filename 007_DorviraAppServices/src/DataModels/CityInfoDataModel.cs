@@ -314,6 +314,13 @@ namespace Dorvira.AppServices.DataModels
 			{
 				return;
 			}
+			// A failed request (no connection, say) is thrown on the UI thread, where the app's
+			// handler tells the user, as for any other request.
+			if (task.IsFaulted)
+			{
+				Deployment.Current.Dispatcher.BeginInvoke(() => { throw task.Exception.InnerException; });
+				return;
+			}
 			CityRegionPair location = task.Result;
 			if (location != null)
 			{

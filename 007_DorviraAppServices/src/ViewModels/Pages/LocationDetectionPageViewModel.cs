@@ -188,18 +188,24 @@ namespace Dorvira.AppServices.ViewModels.Pages
         {
             IsBusy = true;
 
-            CityRegionPair location = await _detectionDataModel.Detect();
-            // Kept in a field because the later "Yes" answer in CityMessageCloseHandler reads it.
-            _detectedLocation = location;
-            // A null result means detection failed, and the error dialog offers the manual list
-            // instead.
-            if (_detectedLocation != null)
-                Deployment.Current.Dispatcher.BeginInvoke(() => ShowMessageWithLocation(_detectedLocation));
-            else
-                Deployment.Current.Dispatcher.BeginInvoke(LocationDetectionErrorMessage);
-            // Clears the busy flag without waiting for the queued dialog; a throwing Detect leaves
-            // it set, because there is no finally block.
-            IsBusy = false;
+            try
+            {
+                CityRegionPair location = await _detectionDataModel.Detect();
+                // Kept in a field because the later "Yes" answer in CityMessageCloseHandler reads it.
+                _detectedLocation = location;
+                // A null result means detection failed, and the error dialog offers the manual list
+                // instead.
+                if (_detectedLocation != null)
+                    Deployment.Current.Dispatcher.BeginInvoke(() => ShowMessageWithLocation(_detectedLocation));
+                else
+                    Deployment.Current.Dispatcher.BeginInvoke(LocationDetectionErrorMessage);
+            }
+            finally
+            {
+                // Clears the busy flag without waiting for the queued dialog; a throwing Detect
+                // clears it too, and its exception goes on to the app's handler.
+                IsBusy = false;
+            }
         }
     }
 }
