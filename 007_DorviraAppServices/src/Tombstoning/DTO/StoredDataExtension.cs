@@ -281,15 +281,94 @@ namespace Dorvira.AppServices.Tombstoning.DTO
             if (value == null)
                 return null;
 
-            // Properties is not restored, so a category read back from storage has null Properties
-            // and the round trip loses it.
             return new DomainEntities.Category
                    {
                        Id = value.Id,
                        ParentCategory = ToEntity(value.ParentCategory),
                        ParentId = value.ParentId,
-                       Title = value.Title
+                       Title = value.Title,
+                       Properties = ToEntity(value.Properties)
                    };
+        }
+
+        private static DomainEntities.AdProperties.CategoryProperties ToEntity(this CategoryProperties value)
+        {
+            if (value == null)
+                return null;
+
+            return new DomainEntities.AdProperties.CategoryProperties
+            {
+                NewAdProperties = ToEntity(value.AddProperties),
+                SearchProperties = ToEntity(value.SearchProperties)
+            };
+        }
+
+        private static DomainEntities.AdProperties.SearchProperties ToEntity(this SearchProperties value)
+        {
+            if (value == null)
+                return null;
+
+            return new DomainEntities.AdProperties.SearchProperties
+            {
+                AllowSearchByPrice = value.AllowSearchByPrice,
+                AllowSearchByMetro = ToEntity<bool>(value.AllowSearchByMetro),
+                AllowSearchByGeo = ToEntity<bool>(value.AllowSearchByGeo)
+            };
+        }
+
+        private static DomainEntities.AdProperties.PropertyCaseContainerCollection<Domain.DTO.DorviraProperties.PropertyCaseContainer<T>> ToEntity<T>(this List<PropertyCaseContainer<T>> value)
+        {
+            if (value == null)
+                return null;
+
+            return new DomainEntities.AdProperties.PropertyCaseContainerCollection<Domain.DTO.DorviraProperties.PropertyCaseContainer<T>>(value.Select(x => ToEntity<T>(x)).ToList());
+        }
+
+        private static DomainEntities.AdProperties.PropertyCaseContainerCollection<Domain.DTO.DorviraProperties.PropertyCaseContainer<Domain.DTO.DorviraProperties.PriceOptions>> ToEntity(this List<PropertyCaseContainer<PriceOptions>> value)
+        {
+            if (value == null)
+                return null;
+
+            return new DomainEntities.AdProperties.PropertyCaseContainerCollection<Domain.DTO.DorviraProperties.PropertyCaseContainer<Domain.DTO.DorviraProperties.PriceOptions>>(value.Select(x => new Domain.DTO.DorviraProperties.PropertyCaseContainer<Domain.DTO.DorviraProperties.PriceOptions>
+            {
+                ParameterId = x.ParameterId,
+                Value = x.Value.ToEntity(),
+                ValueId = x.ValueId,
+            }).ToList());
+        }
+
+        private static Domain.DTO.DorviraProperties.PriceOptions ToEntity(this PriceOptions value)
+        {
+            if (value == null)
+                return null;
+
+            return new Domain.DTO.DorviraProperties.PriceOptions { Postfix = value.Postfix, Title = value.Title };
+        }
+
+        private static Domain.DTO.DorviraProperties.PropertyCaseContainer<T> ToEntity<T>(this PropertyCaseContainer<T> value)
+        {
+            if (value == null)
+                return null;
+
+            return new Domain.DTO.DorviraProperties.PropertyCaseContainer<T>
+            {
+                ParameterId = value.ParameterId,
+                Value = value.Value,
+                ValueId = value.ValueId,
+            };
+        }
+
+        private static DomainEntities.AdProperties.NewAdProperties ToEntity(this NewAdProperties value)
+        {
+            if (value == null)
+                return null;
+
+            return new DomainEntities.AdProperties.NewAdProperties
+            {
+                IsTitleEditable = value.IsTitleEditable,
+                MaxNumberOfPhotos = value.MaxNumberOfPhotos,
+                Price = value.Price.ToEntity()
+            };
         }
 
         public static DomainEntities.CityOrRegion ToEntity(this CityOrRegion value)

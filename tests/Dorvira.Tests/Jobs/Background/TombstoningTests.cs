@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.AppServices.ViewModels.Pages.AdDetails;
@@ -75,6 +76,18 @@ namespace Dorvira.Tests.Jobs.Background
             var restored = (AdsMapPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
 
             Assert.Equal(map.GeoBounds.North, restored.MapMode.TargetBoundingRectangle.North);
+        }
+
+        [Fact]
+        public async Task A_category_list_comes_back_with_its_map_button()
+        {
+            var host = LaunchIn("50", "5001");
+            var list = await OpenCategoryList(host, "2");
+            Assert.True(list.CanGoToMap);
+
+            var restored = (AdsListPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+
+            Assert.True(restored.CanGoToMap);
         }
 
         [Fact]
