@@ -73,12 +73,11 @@ namespace Dorvira.AppServices.DataModels.Parameters
                 }
                 else
                 {
-                    // Each group goes to the same slot, so with several groups the later ones end
-                    // up before the earlier ones.
-                    _list.Insert(position + 1, data);
+                    // Each group goes after the one before it, so the groups keep their order.
+                    _list.Insert(++position, data);
                     _collectionChangedHandler(this,
                                               new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add,
-                                                                                   data, position + 1));
+                                                                                   data, position));
                 }
             }
             // Stays true once any range has been added, even an empty one, and is never reset when
@@ -93,6 +92,16 @@ namespace Dorvira.AppServices.DataModels.Parameters
             _list.RemoveAt(parameter.Index);
             _collectionChangedHandler(this,
                 new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, parameter.Value, parameter.Index));
+            // The dependents of the removed parameter's own value go with it.
+            var edit = parameter.Value as ParameterEditDataModel;
+            CategoryParameterValue value = edit == null ? null : edit.SelectedValue;
+            if (value != null && value.Parameters != null)
+            {
+                foreach (var id in value.Parameters.Select(p => _parameterController.GetUnifiedId(p.Id)).Distinct())
+                {
+                    RemoveParameter(id);
+                }
+            }
         }
 
         /// <summary>
