@@ -39,7 +39,9 @@ namespace Dorvira.AppServices.DataModels
             get { return _images; }
             set
             {
+                _images.CollectionChanged -= ImagesOnCollectionChanged;
                 _images = value;
+                _images.CollectionChanged += ImagesOnCollectionChanged;
                 NotifyOfPropertyChange(() => Images);
             }
         }
@@ -117,6 +119,7 @@ namespace Dorvira.AppServices.DataModels
                 }
                 catch (Exception)
                 {
+                    e.Data.Position = 0;
                     model = CreateImageDataModel(e.Data);
                 }
             }
@@ -139,6 +142,7 @@ namespace Dorvira.AppServices.DataModels
 
             stream.Read(buffer, 0, bytesCount);
 
+            stream.Position = 0;
             image.SetSource(stream);
 
             walkingDeadCanSuckMyBalls.Data = buffer;
