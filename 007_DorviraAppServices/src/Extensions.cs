@@ -42,7 +42,8 @@ namespace Dorvira.AppServices
             }
 
             // Breaks into an attached debugger after every error popup.
-            Debugger.Break();
+            if (Debugger.IsAttached)
+                Debugger.Break();
         }
 
         //Узнать версию сборки
