@@ -126,7 +126,7 @@ namespace Dorvira.AppServices
 
             if (page != null)
             {
-                if (list.Count < _perRequestCount)
+                if (list.Count < _perRequestCount && Debugger.IsAttached)
                 {
                     Debugger.Break();
                 }
