@@ -34,7 +34,7 @@ namespace Dorvira.AppServices.DataModels
         /// Lists are built before Initialized fires, so handlers see loaded data; allCategories
         /// must not be null.
         /// </summary>
-        public CategoryInfoDataModel(IEnumerable<CategoryDataModel> allCategories)
+        public CategoryInfoDataModel(IEnumerable<CategoryDataModel> allCategories) : this()
         {
             _allCategories =
                 allCategories.Select(c => new ListItemDataModel<CategoryDataModel>(c, c.Title, null)).ToList();
