@@ -103,9 +103,8 @@ namespace Dorvira.AppServices.DataModels.Parameters
                 // Select sends the value Id as the value and the Title as its display text.
                 return Enumerable.Repeat(new ParameterValueInfo(Id, SelectedValue.Data.Id, SelectedValue.Data.Title), 1);
             }
-            // Text values are sent as is; whitespace-only text is still sent here, although
-            // IsEmpty reports it as empty.
-            if (Type != CategoryParameterType.Select && !String.IsNullOrEmpty(TextValue))
+            // Text values are sent as is; whitespace-only text is empty, as IsEmpty reports it.
+            if (Type != CategoryParameterType.Select && !String.IsNullOrWhiteSpace(TextValue))
             {
                 return Enumerable.Repeat(new ParameterValueInfo(Id, TextValue, TextValue), 1);
             }
