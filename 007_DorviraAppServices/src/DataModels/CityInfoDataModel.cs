@@ -39,6 +39,7 @@ namespace Dorvira.AppServices.DataModels
 		private ListItemDataModel<CityOrRegion> _selectedRegion;
 		private ListItemDataModel<CityOrRegion> _selectedCity;
 		private CancellationTokenSource _cancellationToken;
+		private string _citiesRegionId;
 		private CityRegionEnum _metroAssociation;
 
 		/// <summary>
@@ -240,7 +241,14 @@ namespace Dorvira.AppServices.DataModels
 		{
 			// Clears the list at once so the picker shows no stale cities while the new ones load.
 			Cities = new List<ListItemDataModel<CityOrRegion>>();
+			_citiesRegionId = id;
 			List<CityOrRegion> cities = await _dataProvider.GetCities(id);
+			// A load overtaken by one for another region is dropped, so its cities don't replace
+			// the later region's.
+			if (_citiesRegionId != id)
+			{
+				return;
+			}
 			List<ListItemDataModel<CityOrRegion>> citiesWrappers = cities.Select(c => new ListItemDataModel<CityOrRegion>(c, c.Name, null)).ToList();
 			if (_allowNoSelectionOfCity)
 			{
