@@ -89,6 +89,7 @@ namespace Caliburn.Micro
         /// <summary>
         /// Saves the position of the property's value in list(instance) (-1 when absent) and on restore sets
         /// the property to the item at that position in the list as it is then (default when out of range).
+        /// A value that was absent (a "not set" item kept outside the list, say) leaves the property as it is.
         /// </summary>
         public StorageInstructionBuilder<T> AsIndexInList<TItem>(Expression<Func<T, TItem>> property, Func<T, IEnumerable<TItem>> list)
         {
@@ -103,7 +104,8 @@ namespace Caliburn.Micro
                          (instance, value) =>
                          {
                              var items = list(instance);
-                             info.SetValue(instance, items == null ? default(TItem) : items.ElementAtOrDefault((int) value));
+                             if ((int) value != -1)
+                                 info.SetValue(instance, items == null ? default(TItem) : items.ElementAtOrDefault((int) value));
                          });
         }
 

@@ -63,6 +63,21 @@ namespace Dorvira.Tests.Jobs.Background
         }
 
         [Fact]
+        public void The_filter_comes_back_with_no_category_chosen_and_starts_the_search()
+        {
+            var host = LaunchIn("50", "5001");
+            host.WaitForPage<object>(vm => true);
+            host.RootFrame.Navigate(new Uri("/Views/Pages/AdsListPage.xaml", UriKind.Relative));
+            host.WaitForPage<AdsListPageViewModel>(vm => vm.IsActive).GoToFilter();
+            host.WaitForPage<FilterPageViewModel>(vm => vm.IsLoaded);
+
+            var restored = (FilterPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+            host.WaitForPage<FilterPageViewModel>(vm => vm.IsLoaded).Ready();
+
+            Assert.Null(host.WaitForPage<AdsListPageViewModel>(vm => true).Filter.Category);
+        }
+
+        [Fact]
         public void The_map_comes_back_on_the_area_it_showed()
         {
             var host = LaunchIn("50", "5001");
