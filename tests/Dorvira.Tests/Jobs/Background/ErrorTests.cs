@@ -26,7 +26,7 @@ namespace Dorvira.Tests.Jobs.Background
             var host = new AppHost();
             host.Service.Launch();
 
-            host.WaitForPage<LocationDetectionPageViewModel>(vm => MessageBox.Shown.Contains(MessageStrings.Generic_BadServerResponseBody));
+            host.WaitForPage<LocationDetectionPageViewModel>(vm => !vm.IsBusy && MessageBox.Shown.Contains(MessageStrings.Generic_BadServerResponseBody));
         }
 
         [Theory]

@@ -71,7 +71,7 @@ namespace Dorvira.Tests.Jobs.Background
             host.WaitForPage<AdsListPageViewModel>(vm => vm.IsActive).GoToFilter();
             host.WaitForPage<FilterPageViewModel>(vm => vm.IsLoaded);
 
-            var restored = (FilterPageViewModel) Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
+            Tombstone(ref host, host.RootFrame.CurrentSource.OriginalString);
             host.WaitForPage<FilterPageViewModel>(vm => vm.IsLoaded).Ready();
 
             Assert.Null(host.WaitForPage<AdsListPageViewModel>(vm => true).Filter.Category);

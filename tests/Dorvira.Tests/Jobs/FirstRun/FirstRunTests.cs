@@ -7,7 +7,6 @@ using Dorvira.AppServices.Events;
 using Dorvira.AppServices.ViewModels.Pages;
 using Dorvira.AppServices.ViewModels.Pages.MainPanorama;
 using Dorvira.Example;
-using Dorvira.Localization;
 using Dorvira.Tests.DataProvider;
 using Telerik.Windows.Controls;
 using Xunit;
@@ -79,20 +78,6 @@ namespace Dorvira.Tests.Jobs.FirstRun
             Assert.Equal("ВСЯ РОССИЯ", panorama.City);
             Assert.True(Settings.IsLocationSet);
             Assert.Null(Settings.Region);
-        }
-
-        /// <summary>
-        /// The nearest city asked for with the server unreachable: the user is told of no connection and
-        /// the page is not left busy.
-        /// </summary>
-        [Fact]
-        public void A_failed_detection_tells_of_no_connection_and_leaves_the_page_not_busy()
-        {
-            Environment.SetEnvironmentVariable("DORVIRA_URL", "http://127.0.0.1:9/");
-            Environment.SetEnvironmentVariable("DORVIRA_GPS", "55.75,37.62");
-
-            Start().WaitForPage<LocationDetectionPageViewModel>(vm => !vm.IsBusy
-                && System.Windows.MessageBox.Shown.Contains(MessageStrings.Generic_BadServerResponseBody));
         }
 
         private ISettings Settings { get; set; }
