@@ -209,8 +209,9 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
         //вызывается при регистрации перемещении карты или нажматии кнопки поиска.
         private async void GetDataFromServiceAsync()
         {
-            // The timer is stopped first so that no second tick starts another request while this
-            // one is waiting. A manual Search call also cancels any pending tick this way.
+            // The timer is stopped first so that a pending tick doesn't start another request at
+            // once; a pan while this one is waiting starts it again, and the older reply is then
+            // dropped below. A manual Search call also cancels any pending tick this way.
             _timer.Stop();
 
             // создадим запрос на получение объявлений с фильтрами
