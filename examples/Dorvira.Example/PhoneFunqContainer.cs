@@ -1,4 +1,4 @@
-// The host's PhoneFunqContainer: the phone services' registrations of 008_DorviraApp/src/PhoneFunqContainer.cs,
+// The host's PhoneFunqContainer: the phone services' registrations of Dorvira.App/src/PhoneFunqContainer.cs,
 // less the task controller and the window manager, which only 008's views use, and less the app settings' storage
 // mechanism, which no storage handler of the app asks for.
 using System;
