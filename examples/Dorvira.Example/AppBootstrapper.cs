@@ -1,6 +1,6 @@
-// The host's part of AppBootstrapper, for the core that runs here. The rest of the class is 008's own
+// The host's part of AppBootstrapper, for the core that runs here. The rest of the class is Dorvira.App's own
 // (Dorvira.App/src/AppBootstrapper.Composition.cs, built in by link). Configure makes the calls of
-// AppBootstrapper.Configure in the same order, less the back-stack rules (they name 008's pages), Telerik's strings
+// AppBootstrapper.Configure in the same order, less the back-stack rules (they name Dorvira.App's pages), Telerik's strings
 // and diagnostics; the frame is a plain one, without page transitions.
 using System.Globalization;
 using System.Threading;

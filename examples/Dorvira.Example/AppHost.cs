@@ -1,6 +1,6 @@
 // The phone's part of Dorvira, for the core that runs here: on a phone, the runtime makes the application and its
-// service, and App.xaml creates AppBootstrapper (008), which composes the app and opens the first page. AppHost
-// does the same over the stand-ins, with 008's own AppBootstrapper (its host's part is AppBootstrapper.cs here);
+// service, and App.xaml creates AppBootstrapper (Dorvira.App), which composes the app and opens the first page. AppHost
+// does the same over the stand-ins, with Dorvira.App's own AppBootstrapper (its host's part is AppBootstrapper.cs here);
 // the example and the tests start and drive the app through it.
 using System;
 using System.Collections.Generic;

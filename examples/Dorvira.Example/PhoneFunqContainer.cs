@@ -1,5 +1,5 @@
 // The host's PhoneFunqContainer: the phone services' registrations of Dorvira.App/src/PhoneFunqContainer.cs,
-// less the task controller and the window manager, which only 008's views use, and less the app settings' storage
+// less the task controller and the window manager, which only Dorvira.App's views use, and less the app settings' storage
 // mechanism, which no storage handler of the app asks for.
 using System;
 using System.Collections.Generic;

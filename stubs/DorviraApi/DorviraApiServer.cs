@@ -1,5 +1,5 @@
 // Stand-in of the classifieds server: its routes, one per data provider method, answering with
-// the 002 wire types serialized by Newtonsoft, errors as the ErrorBase body with 400/403/404/500.
+// the Dorvira.Domain.DTO wire types serialized by Newtonsoft, errors as the ErrorBase body with 400/403/404/500.
 // It listens on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;

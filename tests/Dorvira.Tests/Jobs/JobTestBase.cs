@@ -16,7 +16,7 @@ namespace Dorvira.Tests.Jobs
 {
     /// <summary>
     /// A job runs on a fresh phone (no settings, an empty isolated store, every dialog answered with its
-    /// first button), against the server stand-in of the DorviraApi collection, in the app started through 008's
+    /// first button), against the server stand-in of the DorviraApi collection, in the app started through Dorvira.App's
     /// AppBootstrapper (Dorvira.Example.AppHost).
     /// </summary>
     [Collection("DorviraApi")]

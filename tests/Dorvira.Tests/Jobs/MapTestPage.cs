@@ -10,7 +10,7 @@ using Microsoft.Phone.Controls.Maps.Core;
 namespace Dorvira.Tests.Jobs
 {
     /// <summary>
-    /// The map page for the tests, in place of 008's AdsMapPage and SingleAdMapPage: on Loaded it hands its map's
+    /// The map page for the tests, in place of Dorvira.App's AdsMapPage and SingleAdMapPage: on Loaded it hands its map's
     /// mode to the view model, as those pages do; the visible box is the one set, else a 480 px square around the centre at
     /// the zoom level set (256 px hold 360 degrees at zoom 0).
     /// </summary>

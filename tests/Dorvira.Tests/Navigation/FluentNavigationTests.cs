@@ -9,7 +9,7 @@ namespace Dorvira.Tests.Navigation
 {
     /// <summary>
     /// The back-stack rules of AppBootstrapper.RegisterNavigationCoercion, run on the phone frame.
-    /// Page types stand for the 008 pages; their URIs follow the same path convention.
+    /// Page types stand for the Dorvira.App pages; their URIs follow the same path convention.
     /// </summary>
     public class FluentNavigationTests
     {
