@@ -6,8 +6,8 @@ namespace Dorvira.Core
     {
         public static string GetVersion(this Assembly assembly)
         {
-            var position = assembly.FullName.Split('=')[1];
-            return position.Split(',')[0];
+            var version = assembly.FullName.Split('=')[1];
+            return version.Split(',')[0];
         }
     }
 }
