@@ -55,7 +55,7 @@ namespace Dorvira.Core.Utils.Impl
                 var etag = response.Headers == null
                                ? null
                                : response.Headers.Where(h => string.Equals(h.Name, "ETag", StringComparison.OrdinalIgnoreCase))
-                                     .Select(h => (string) h.Value).FirstOrDefault();
+                                     .Select(h => h.Value).FirstOrDefault();
                 _cacheProvider.Put(uri, cacheLifetime, response.Content, etag);
             }
             return result;
