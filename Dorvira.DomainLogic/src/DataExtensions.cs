@@ -23,7 +23,7 @@ namespace Dorvira.DomainLogic
         {
             if (value == null) return null;
 
-            var result = new CategoryParameter
+            return new CategoryParameter
             {
                 Id = value.Id,
                 IsRequired = value.IsRequired,
@@ -31,7 +31,6 @@ namespace Dorvira.DomainLogic
                 Type = (CategoryParameterType)Enum.Parse(typeof(CategoryParameterType), value.Type, ignoreCase: true),
                 Values = value.Values != null ? value.Values.Select(v => v.ToCategoryParameterValue()).ToList() : new List<CategoryParameterValue>()
             };
-            return result;
         }
 
         #endregion
@@ -52,12 +51,10 @@ namespace Dorvira.DomainLogic
         {
             if (value == null) return null;
 
-            var response = new RecoverPasswordResponse()
+            return new RecoverPasswordResponse()
             {
                 Success = value.Success
             };
-
-            return response;
         }
 
         #endregion
@@ -81,15 +78,13 @@ namespace Dorvira.DomainLogic
             }
             else
             {
-                var result = new CategoryParameterValue
+                return new CategoryParameterValue
                 {
                     Id = value.Id,
                     Title = value.Title,
                     Parameters = value.Parameters.Select(v => v.ToCategoryParameter()).ToList()
 
                 };
-
-                return result;
             }
         }
 
@@ -155,7 +150,7 @@ namespace Dorvira.DomainLogic
         {
             if (value == null) return null;
 
-            var result = new AdDetails
+            return new AdDetails
             {
                 Id = value.Id,
                 CategoryId = value.CategoryId,
@@ -178,8 +173,6 @@ namespace Dorvira.DomainLogic
                 Seller = value.Seller.ToSeller(),
                 Stats = value.Stats.Views.ToAdViewsInfo()
             };
-
-            return result;
         }
 
         public static ImagePack ToImagePack(this Dorvira.Domain.DTO.ImagePack value)
@@ -325,15 +318,13 @@ namespace Dorvira.DomainLogic
         {
             if (value == null) return null;
 
-            var result = new Category
+            return new Category
             {
                 Id = value.Id,
                 ParentId = value.ParentId,
                 Title = value.Title,
                 Properties = value.Properties.ToCategoryProperties()
             };
-
-            return result;
         }
 
         public static CategoryProperties ToCategoryProperties(this Dorvira.Domain.DTO.CategoryProperties value)
@@ -477,12 +468,10 @@ namespace Dorvira.DomainLogic
         {
             if (value == null) return null;
 
-            var result = new SendMessageResponse()
+            return new SendMessageResponse()
             {
                 Success = value.Success
             };
-
-            return result;
         }
 
         #endregion
@@ -498,14 +487,12 @@ namespace Dorvira.DomainLogic
             if (value == null) return null;
 
 
-            var error = new Error
+            return new Error
             {
                 Code = value.Error.Code,
                 Message = value.Error.Message,
                 Messages = (value.Error.Messages != null ? value.Error.Messages.ToDictionary(k => k.Key, v => v.Value.ToErrorMessageCollection()) : new Dictionary<string, ErrorMessageCollection>()) as IDictionary<string, ErrorMessageCollection>
             };
-
-            return error;
         }
 
         /// <summary>
