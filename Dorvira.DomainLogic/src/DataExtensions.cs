@@ -491,7 +491,7 @@ namespace Dorvira.DomainLogic
             {
                 Code = value.Error.Code,
                 Message = value.Error.Message,
-                Messages = (value.Error.Messages != null ? value.Error.Messages.ToDictionary(k => k.Key, v => v.Value.ToErrorMessageCollection()) : new Dictionary<string, ErrorMessageCollection>()) as IDictionary<string, ErrorMessageCollection>
+                Messages = value.Error.Messages != null ? value.Error.Messages.ToDictionary(k => k.Key, v => v.Value.ToErrorMessageCollection()) : new Dictionary<string, ErrorMessageCollection>()
             };
         }
 
