@@ -49,7 +49,7 @@ namespace ClusteredMap
             _pointsLayer = new MapLayer();
             _previousZoomLevel = 0;
             _timer = new DispatcherTimer {Interval = TimeSpan.FromMilliseconds(150)};
-            _timer.Tick += (param0, param1) => UpdateUIControls();
+            _timer.Tick += (sender, e) => UpdateUIControls();
             AssociatedObject.Children.Add(_pointsLayer);
             _isInitialized = true;
         }
@@ -76,14 +76,13 @@ namespace ClusteredMap
             // When nothing passes the filter, the pins already shown are kept.
             if (pointsToShow.Any())
             {
-                UpdUIExValue(pointsToShow);
+                UpdateShownPoints(pointsToShow);
             }
             _previousZoomLevel = zoomLevel;
         }
         
-        public void UpdUIExValue(List<IGeoLocatable> p)
+        public void UpdateShownPoints(List<IGeoLocatable> pointsToShow)
         {
-            var pointsToShow = p;
             var pointsToAdd = pointsToShow.Except(_pointsThatAreShown, new IGeoLocatableComparer()).ToList();
             var pointsToRemove = _pointsThatAreShown.Except(pointsToShow, new IGeoLocatableComparer()).ToList();
 
