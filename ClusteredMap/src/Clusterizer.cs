@@ -80,9 +80,9 @@ namespace ClusteredMap
         public List<IGeoLocatable> CalculateGetLayerInternal(double desiredZoomLevel, IList<TPoint> points)
         {
             var sw = Stopwatch.StartNew();
-            var zoomDecimalPart = (int)desiredZoomLevel;
+            var zoomIntegerPart = (int)desiredZoomLevel;
             // Metres per pixel at this zoom. Example: zoom 3 gives 156543.04 / 8, about 19568.
-            var pixelLength = 156543.04 / (2 << (zoomDecimalPart - 1));
+            var pixelLength = 156543.04 / (2 << (zoomIntegerPart - 1));
             // A single cosine from the first point's latitude is used for every point, so widely
             // spread sets get distorted distances.
             var lngToLatKoeff = Math.Cos(points.First().Location.Latitude * Math.PI / 180);
@@ -94,15 +94,15 @@ namespace ClusteredMap
                 foreach (PointCluster pointCluster in filteredPoints)
                 {
                     var dist = point.Location.GetDistanceToFast(pointCluster.Location, lngToLatKoeff);
-                    var dist2 = dist/pixelLength;
+                    var distInPixels = dist/pixelLength;
                     // Joins the nearest cluster within 10 pixels. Its centre moves as points are
                     // added, so the input order changes the result.
-                    if (dist2 < PIXEL_DISTANCE)
+                    if (distInPixels < PIXEL_DISTANCE)
                     {
-                        if (nearestCluster == null || dist2 < nearestdistance)
+                        if (nearestCluster == null || distInPixels < nearestdistance)
                         {
                             nearestCluster = pointCluster;
-                            nearestdistance = dist2;
+                            nearestdistance = distInPixels;
                         }
                     }
                 }
