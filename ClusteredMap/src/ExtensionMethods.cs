@@ -81,8 +81,7 @@ namespace ClusteredMap
             var toMGeocordinate = 111110*lngToLatKoeff;
             var dy = second.Latitude - first.Latitude;
             var dx = second.Longitude - first.Longitude;
-            var dist = Math.Sqrt(Sqr(dy*111110) + Sqr(dx*toMGeocordinate));
-            return dist;
+            return Math.Sqrt(Sqr(dy*111110) + Sqr(dx*toMGeocordinate));
         }
         static double Sqr(double d)
         {
