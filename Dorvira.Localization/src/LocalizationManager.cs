@@ -35,10 +35,10 @@ namespace Dorvira.Localization
         public string GetErrorMessageBody(int errorCode)
         {
             var key = string.Format("ServerError_{0}_Body", errorCode);
-            var messageTitle = MessageStrings.GetString(key);
+            var messageBody = MessageStrings.GetString(key);
 
             // As with the title, a code without its own text gets the generic unknown-error body.
-            return messageTitle ?? MessageStrings.Generic_UnknownServerErrorBody;
+            return messageBody ?? MessageStrings.Generic_UnknownServerErrorBody;
         }
     }
 }
