@@ -6,11 +6,11 @@ namespace NavigationCoercion.Actions
 
     internal class RemoveTillPageAction : RemoveActionBase
     {
-        private readonly string _pageType;
+        private readonly string _page;
 
         internal RemoveTillPageAction(Type pageType)
         {
-            this._pageType = pageType.GetPossibleXamlPagePath();
+            this._page = pageType.GetPossibleXamlPagePath();
         }
 
         internal override void PerformRemoval(PhoneApplicationFrame frame)
@@ -18,7 +18,7 @@ namespace NavigationCoercion.Actions
             // Newest entries are removed until the newest remaining one is this page, matched by
             // prefix as the patterns match, so a query string does not prevent a match. Without
             // the page, the whole back stack is removed.
-            while (frame.BackStack.Any() && !frame.BackStack.First().Source.ToString().StartsWith(this._pageType))
+            while (frame.BackStack.Any() && !frame.BackStack.First().Source.ToString().StartsWith(this._page))
             {
                 frame.RemoveBackEntry();
             }
