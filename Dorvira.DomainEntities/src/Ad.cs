@@ -268,8 +268,7 @@ namespace Dorvira.DomainEntities
 					throw new NotSupportedException();
 			}
 			string resolution = @"/" + resolutionString + "/";
-		    var im = _regex.Replace(imageUri, resolution);
-			return im;
+			return _regex.Replace(imageUri, resolution);
 		}
 
 	   /// <summary>
