@@ -132,7 +132,7 @@ namespace Dorvira.AppServices.DataModels
 
         private ImageDataModel CreateImageDataModel(Stream stream)
         {
-            var walkingDeadCanSuckMyBalls = new ImageDataModel();
+            var model = new ImageDataModel();
 
             var image = new BitmapImage();
             // в начале надо скопировать весь поток, потому что SetSource его закрывает
@@ -145,11 +145,11 @@ namespace Dorvira.AppServices.DataModels
             stream.Position = 0;
             image.SetSource(stream);
 
-            walkingDeadCanSuckMyBalls.Data = buffer;
-            walkingDeadCanSuckMyBalls.ImageSource = image;
-            walkingDeadCanSuckMyBalls.UploadDate = DateTime.MinValue;
+            model.Data = buffer;
+            model.ImageSource = image;
+            model.UploadDate = DateTime.MinValue;
 
-            return walkingDeadCanSuckMyBalls;
+            return model;
         }
 
         private ImageDataModel CreateResizedImageDataModel(Stream stream)
