@@ -54,7 +54,7 @@ namespace Dorvira.AppServices
             // With an image, the tile is pinned only after the bitmap loads or fails, since the
             // tile's visual is captured at creation.
             if(imageUri != null)
-                tile.ImageLoaded += tile1 => TileImageLoaded(tile1, adDetails, callback);
+                tile.ImageLoaded += loadedTile => TileImageLoaded(loadedTile, adDetails, callback);
             else
             {
                 TileImageLoaded(tile, adDetails, callback);

@@ -45,9 +45,9 @@ namespace Dorvira.AppServices.DataModels
 		/// <summary>
 		/// Events start with empty handlers so they can be raised without a null check.
 		/// </summary>
-		public event Action<CityOrRegion> CitySelected = param0 => { };
+		public event Action<CityOrRegion> CitySelected = city => { };
 
-		public event Action<CityOrRegion> RegionSelected = param0 => { };
+		public event Action<CityOrRegion> RegionSelected = region => { };
 
 		public event Action Close = () => { };
 

@@ -52,6 +52,6 @@ namespace Dorvira.AppServices.Tiles
         /// <summary>
         /// The empty default handler lets ImageLoaded be raised without a null check.
         /// </summary>
-        public event Action<AdTile> ImageLoaded = (AdTile param0) => {};
+        public event Action<AdTile> ImageLoaded = (AdTile tile) => {};
     }
 }
