@@ -14,7 +14,7 @@ namespace Dorvira.AppServices
 
         void SearchButtonPressed();
 
-        void NavigateToAdsList(string categoryId);
+        void NavigateToAdsList(string categoryName);
 
         void NavigateToAdsList();
 

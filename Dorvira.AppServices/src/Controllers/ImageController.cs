@@ -35,23 +35,23 @@ namespace Dorvira.AppServices.Controllers
         
         public string GetSmallImageUri(ImagePack imagePack)
         {
-            var qualityPair = GetImageSize(SmallImagesMatrix);
+            var imageSize = GetImageSize(SmallImagesMatrix);
 
-            return imagePack.MakeImageUri(qualityPair);
+            return imagePack.MakeImageUri(imageSize);
         }
 
         public string GetNormalImageUri(ImagePack imagePack)
         {
-            var qualityPair = GetImageSize(NormalImagesMatrix);
+            var imageSize = GetImageSize(NormalImagesMatrix);
 
-            return imagePack.MakeImageUri(qualityPair);
+            return imagePack.MakeImageUri(imageSize);
         }
 
         public string GetBigImageUri(ImagePack imagePack)
         {
-            var qualityPair = GetImageSize(BigImagesMatrix);
+            var imageSize = GetImageSize(BigImagesMatrix);
             
-            return imagePack.MakeImageUri(qualityPair);
+            return imagePack.MakeImageUri(imageSize);
         }
 
         private DorviraImageSize GetImageSize(DorviraImageSize[,] matrix)

@@ -118,10 +118,10 @@ namespace Dorvira.AppServices.DataModels
 			get { return _selectedCity; }
 			set
 			{
-				// isSameValue is true only when no city was set before, so the first assignment
+				// isFirstValue is true only when no city was set before, so the first assignment
 				// (from the constructor) raises no CitySelected; every later assignment raises it,
 				// even when the same item is assigned again.
-				bool isSameValue = _selectedCity == null;
+				bool isFirstValue = _selectedCity == null;
 				_selectedCity = value;
 				NotifyOfPropertyChange(() => SelectedCity);
 				// Metro stations follow the city when it has data; clearing the city only drops
@@ -134,7 +134,7 @@ namespace Dorvira.AppServices.DataModels
 				{
 					MetroStations = null;
 				}
-				if (!isSameValue)
+				if (!isFirstValue)
 				{
 					CitySelected((CityOrRegion)SelectedCity);
 				}
@@ -154,7 +154,7 @@ namespace Dorvira.AppServices.DataModels
 				}
 				// Same rule as SelectedCity: only the first non-null region is silent, and each
 				// later assignment raises RegionSelected.
-				bool isSameValue = _selectedRegion == null;
+				bool isFirstValue = _selectedRegion == null;
 				_selectedRegion = value;
 				NotifyOfPropertyChange(() => SelectedRegion);
 				if (value.Data != null)
@@ -165,7 +165,7 @@ namespace Dorvira.AppServices.DataModels
 				{
 					MetroStations = null;
 				}
-				if (!isSameValue)
+				if (!isFirstValue)
 				{
 					RegionSelected((CityOrRegion)value);
 				}
