@@ -108,8 +108,7 @@ namespace Dorvira.AppServices
                                         .WithParam(vm => vm.FavoriteStoredQueryId, searchFilter.Id)
                                         .BuildUri();
 
-            ShellTile tile = LiveTileHelper.GetTile(url);
-            return tile;
+            return LiveTileHelper.GetTile(url);
         }
 
         public void CreateSearchQueryTile(StoredQueryDataModel searchFilter)

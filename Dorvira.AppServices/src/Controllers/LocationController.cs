@@ -79,9 +79,7 @@ namespace Dorvira.AppServices.Controllers
         {
             // Saved city wins over region; when both are empty the all-Russia entry is returned,
             // never null.
-            var city = (_settings.City ?? _settings.Region).ToEntity() ?? AllRussia;
-            
-            return city;
+            return (_settings.City ?? _settings.Region).ToEntity() ?? AllRussia;
         }
 
         public bool GetMostDetailedId(CityOrRegion region, CityOrRegion city, out string id)

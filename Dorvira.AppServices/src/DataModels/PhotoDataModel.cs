@@ -204,8 +204,7 @@ namespace Dorvira.AppServices.DataModels
 
                     if (tryUpload)
                     {
-                        var uri = await _dataProvider.UploadImage(dataModel.Data);
-                        id = uri;
+                        id = await _dataProvider.UploadImage(dataModel.Data);
                     }
 
                     // Stamping the time lets later calls skip this photo for the next 55 minutes.

@@ -291,9 +291,7 @@ namespace Dorvira.AppServices.Impl
                 // The object goes through the registered function and is then cast to T. The key
                 // for T always pairs with a TOut of T, so the cast holds as long as each entry's
                 // key and TOut agree.
-                var res = mappingInfo.Cast<T>(pre);
-
-                return res;
+                return mappingInfo.Cast<T>(pre);
             }
             catch (Exception)
             {

@@ -84,8 +84,7 @@ namespace Dorvira.AppServices.DataModels.Parameters
         private static string CreateTitle(CategoryParameter to)
         {
             Regex rx = new Regex(@",\s*(от|до)$", RegexOptions.IgnoreCase);
-            var value = rx.Replace(to.Title, String.Empty);
-            return value;
+            return rx.Replace(to.Title, String.Empty);
         }
 
     }

@@ -75,8 +75,7 @@ namespace Dorvira.AppServices.Impl.Cache
         {
             try
             {
-                var data = Storage.Read(FileKey);
-                return data;
+                return Storage.Read(FileKey);
             }
             catch(IOException)
             {

@@ -419,12 +419,10 @@ namespace Dorvira.AppServices.Tombstoning.DTO
 
             // Argument order is parameter id, value id or text, description, the reverse of how
             // ToStored reads them.
-            var pi = new DomainEntities.Parameters.ParameterValueInfo(
+            return new DomainEntities.Parameters.ParameterValueInfo(
                 value.Id,
                 value.Value,
                 value.Description);
-
-            return pi;
         }
 
         #endregion to entity
