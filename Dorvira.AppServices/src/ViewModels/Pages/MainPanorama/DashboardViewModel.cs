@@ -148,18 +148,18 @@ namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama
 			{
 				// Only the first two own ads are shown; with three stored ads the third is not
 				// requested.
-				var adField = _myAdStorage.Items.Take(2).ToList();
-				var adIds = await _dataProvider.GetAds(adField.Select(ad => ad.Id), useCache);
+				var storedAds = _myAdStorage.Items.Take(2).ToList();
+				var loadedAds = await _dataProvider.GetAds(storedAds.Select(ad => ad.Id), useCache);
 
 				// ToDictionary throws on a duplicate Id, which the NotFoundException filter below
 				// does not catch.
-				var ads = adIds.ToDictionary(kv => kv.Id, kv => kv);
+				var ads = loadedAds.ToDictionary(ad => ad.Id, ad => ad);
 
-				var dataModel = new ObservableCollection<AdDetailTileDataModel>();
+				var dataModels = new ObservableCollection<AdDetailTileDataModel>();
 
 				// Iterates the stored order rather than the provider result, so tiles keep the
 				// user's order; ads the provider did not return are skipped.
-				foreach (var ad in adField)
+				foreach (var ad in storedAds)
 				{
 					if (!ads.ContainsKey(ad.Id))
 					{
@@ -171,7 +171,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama
 					// the details are not found, the summary tile is used.
 					if (domainAd.Status != AdStatus.None)
 					{
-						dataModel.Add(_adController.CreateTileDataModel(domainAd));
+						dataModels.Add(_adController.CreateTileDataModel(domainAd));
 
 						continue;
 					}
@@ -179,17 +179,17 @@ namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama
 					try
 					{
 						var adDetails = await _dataProvider.GetAdDetails(ad.Id, useCache);
-						dataModel.Add(_adController.CreateTileDataModel(adDetails));
+						dataModels.Add(_adController.CreateTileDataModel(adDetails));
 					}
 					catch (NotFoundException)
 					{
-						dataModel.Add(_adController.CreateTileDataModel(domainAd));
+						dataModels.Add(_adController.CreateTileDataModel(domainAd));
 					}
 				}
 
 				// The collection is swapped in one assignment, so the view sees one change instead
 				// of one per tile.
-				Ads = dataModel;
+				Ads = dataModels;
 			}
 			catch (NotFoundException) { }
 			finally
