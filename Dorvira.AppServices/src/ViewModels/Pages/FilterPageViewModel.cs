@@ -403,9 +403,9 @@ namespace Dorvira.AppServices.ViewModels.Pages
             try
             {
                 var cats = await _dataProvider.GetCategories(true);
-                var rootCategories = cats.ToList();
+                var allCategories = cats.ToList();
                 CategoryInfo.AllCategories =
-                    rootCategories.Select(c => new ListItemDataModel<CategoryDataModel>(_categoryController.CreateListDataModel(c), c.Title)).ToList();
+                    allCategories.Select(c => new ListItemDataModel<CategoryDataModel>(_categoryController.CreateListDataModel(c), c.Title)).ToList();
 
                 // ApplyFilter needs AllCategories filled first, because it selects the category
                 // and subcategory by id.
