@@ -71,9 +71,7 @@ namespace Dorvira.AppServices.ViewModels.Pages
         {
             try
             {
-                var count = await _dataProvider.GetAdsCount();
-
-                AdsCount = count;
+                AdsCount = await _dataProvider.GetAdsCount();
                 // The counter is shown only after a count arrives; on NotFoundException it stays
                 // hidden.
                 IsCounterVisible = true;

@@ -185,9 +185,7 @@ namespace Dorvira.AppServices.ViewModels.Pages
             // its summary text.
             var storedFilter = _queryController.CreateDataModel(filter, DateTime.Now, null);
 
-            String query = _queryController.CreateSummary(storedFilter);
-            
-            return query;
+            return _queryController.CreateSummary(storedFilter);
         }
     }
 }

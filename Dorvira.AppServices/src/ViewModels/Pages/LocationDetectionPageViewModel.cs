@@ -190,9 +190,8 @@ namespace Dorvira.AppServices.ViewModels.Pages
 
             try
             {
-                CityRegionPair location = await _detectionDataModel.Detect();
                 // Kept in a field because the later "Yes" answer in CityMessageCloseHandler reads it.
-                _detectedLocation = location;
+                _detectedLocation = await _detectionDataModel.Detect();
                 // A null result means detection failed, and the error dialog offers the manual list
                 // instead.
                 if (_detectedLocation != null)

@@ -142,8 +142,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.AdDetails
                     {
                         var parameters = await _dataProvider.GetAddParameters(adDetails.CategoryId);
                         var collection = new ParameterCollection(IoC.Get<ParameterController>(), parameters);
-                        List<ParameterValueInfo> data = adDetails.Params.Map;
-                        collection.ApplyValueInfos(data);
+                        collection.ApplyValueInfos(adDetails.Params.Map);
 
                         // Add parameters are never ranges: a select shows its chosen value, a text
                         // or number parameter its text.

@@ -138,8 +138,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.MainPanorama
             _globalBusyIndicatorManager.IsBusy = true;
             try
             {
-                List<Category> categories;
-                categories = await _dorviraDataProvider.GetCategories(useCache);
+                List<Category> categories = await _dorviraDataProvider.GetCategories(useCache);
                 
                 // The full list is kept so that subcategories can be looked up later without
                 // another request.
