@@ -51,7 +51,7 @@ namespace Dorvira.AppServices.ViewModels.Pages
 		{
 			var dataModel = (Dorvira.AppServices.DataModels.AdDataModel)dataContext;
 			// The ad must be stored exactly once; Single throws when it is missing or duplicated.
-			var ad = _myAds.Items.Single(a => a.Id == dataModel.Id); ;
+			var ad = _myAds.Items.Single(a => a.Id == dataModel.Id);
 			_myAds.Remove(ad);
 			// The ad is removed from storage first, then from the displayed list.
 			RemoveItem(dataModel);

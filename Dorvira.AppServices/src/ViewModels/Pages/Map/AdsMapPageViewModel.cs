@@ -345,7 +345,7 @@ namespace Dorvira.AppServices.ViewModels.Pages.Map
                     MoveToUserSelectedCity();
                     return;
                 }
-                var metroInfo = await DorviraDataProvider.GetMetroInfo(selectedCity.Id, Filter.Metro.Id); ;
+                var metroInfo = await DorviraDataProvider.GetMetroInfo(selectedCity.Id, Filter.Metro.Id);
                 if (metroInfo != null && metroInfo.Coordinates != null)
                 {
                     var metroInfoCoordinates = new GeoCoordinate(metroInfo.Coordinates.Lat, metroInfo.Coordinates.Long);
