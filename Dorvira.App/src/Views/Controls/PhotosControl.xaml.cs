@@ -84,7 +84,7 @@ namespace Dorvira.App.Views.Controls
                            };
             // Height is set only once the real image has loaded, because its pixel size is unknown
             // before then.
-            item.ImageOpened += (param0, param1) => { item.Height = GetNewHeight(item); };
+            item.ImageOpened += (sender, args) => { item.Height = GetNewHeight(item); };
             
             item.DataContext = image;
             item.Tap += ItemOnTap;

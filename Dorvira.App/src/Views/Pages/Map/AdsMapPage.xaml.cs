@@ -42,7 +42,7 @@ namespace Dorvira.App.Views.Pages.Map
 
             Map.ViewChangeEnd +=MapOnViewChangeEnd;
             Map.Tap += MapOnTap;
-            SearchBar.Search += (param0, param1) =>
+            SearchBar.Search += (sender, args) =>
             {
                 Search();
             };
