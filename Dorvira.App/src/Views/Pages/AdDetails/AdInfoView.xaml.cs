@@ -23,14 +23,14 @@ namespace Dorvira.App.Views.Pages.AdDetails
         {
             _frame = (PhoneApplicationFrame)Application.Current.RootVisual;
             // Handler is attached on every Loaded and removed after the first navigation.
-            _frame.Navigated += FrameOnNavigating;
+            _frame.Navigated += FrameOnNavigated;
         }
 
-        private void FrameOnNavigating(object sender, NavigationEventArgs navigatingCancelEventArgs)
+        private void FrameOnNavigated(object sender, NavigationEventArgs navigationEventArgs)
         {
-            _frame.Navigated -= FrameOnNavigating;
+            _frame.Navigated -= FrameOnNavigated;
             // Only forward navigation away stops the image hub; back and refresh leave it running.
-            if (navigatingCancelEventArgs.NavigationMode == NavigationMode.New)
+            if (navigationEventArgs.NavigationMode == NavigationMode.New)
             {
                 ImageHub.Stop();
             }
