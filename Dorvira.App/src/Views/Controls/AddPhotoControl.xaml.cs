@@ -424,7 +424,7 @@ namespace Dorvira.App.Views.Controls
         /// </summary>
         private void RemovePhotoTile(object oldItem)
         {
-            var item = TilesPanel.Items.OfType<ContentControl>().FirstOrDefault(item1 => item1.Content == oldItem);
+            var item = TilesPanel.Items.OfType<ContentControl>().FirstOrDefault(control => control.Content == oldItem);
 
             if (item == null)
                 return;
@@ -573,10 +573,10 @@ namespace Dorvira.App.Views.Controls
         /// </summary>
         private ImageSource CreatePageScreenshot()
         {
-            var skibitmap = new WriteableBitmap((int)_page.ActualWidth, (int)_page.ActualHeight);
-            skibitmap.Render(_page, null);
-            skibitmap.Invalidate();
-            return skibitmap;
+            var bitmap = new WriteableBitmap((int)_page.ActualWidth, (int)_page.ActualHeight);
+            bitmap.Render(_page, null);
+            bitmap.Invalidate();
+            return bitmap;
         }
 
         /// <summary>

@@ -94,8 +94,8 @@ namespace Dorvira.App.Views.Controls
 
         private void ItemOnTap(object sender, GestureEventArgs gestureEventArgs)
         {
-            var loopingListItem = (PlaceholderImage)sender;
-            this.OnItemClick((ImagePack)loopingListItem.DataContext);
+            var placeholder = (PlaceholderImage)sender;
+            this.OnItemClick((ImagePack)placeholder.DataContext);
         }
 
         /// <summary>

@@ -97,8 +97,8 @@ namespace Dorvira.App.Views.Controls
         {
             // Enter is matched either by key or by platform code 10, since either can be reported
             // for the same key press.
-            var hasKey = e.Key == Key.Enter || e.PlatformKeyCode == 10;
-            if (hasKey)
+            var isEnter = e.Key == Key.Enter || e.PlatformKeyCode == 10;
+            if (isEnter)
                 FireSearchEvent();
         }
 

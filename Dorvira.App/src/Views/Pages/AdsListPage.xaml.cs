@@ -111,12 +111,11 @@ namespace Dorvira.App.Views.Pages
 
 		private void ShowSearchStuff()
 		{
-			var str = String.IsNullOrEmpty(SearchBar.Text);
-			// Despite its name this is true when no filter is set.
-			var isFilterSet = !ViewModel.Filter.IsFilterSet();
+			var isTextEmpty = String.IsNullOrEmpty(SearchBar.Text);
+			var isFilterEmpty = !ViewModel.Filter.IsFilterSet();
 
 			// Search-only mode is dropped once there is search text or an active filter.
-			if (!str || !isFilterSet)
+			if (!isTextEmpty || !isFilterEmpty)
 			{
 				ViewModel.SearchOnly = false;
 			}

@@ -41,8 +41,8 @@ namespace Dorvira.App.Views.Pages
 
             // The backward out-transition of the page is expected to be a SendTransition; its mode
             // is later set from the send result.
-            var javaScriptOutTransition = (NavigationOutTransition)GetValue(TransitionService.NavigationOutTransitionProperty);
-            _sendTransition = (SendTransition)javaScriptOutTransition.Backward;
+            var outTransition = (NavigationOutTransition)GetValue(TransitionService.NavigationOutTransitionProperty);
+            _sendTransition = (SendTransition)outTransition.Backward;
         }
 
         public override ScrollViewer GetScrollViewer()

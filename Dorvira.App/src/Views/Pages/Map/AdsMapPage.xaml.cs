@@ -158,25 +158,25 @@ namespace Dorvira.App.Views.Pages.Map
                                 pixelPosition.Y - openedPushpin.ActualHeight);
             var zoomInPoint = Map.Mode.ViewportPointToLocation(pointOfZoomInPoint);
 
-            System.Device.Location.GeoCoordinate randomGeoCoord;
+            System.Device.Location.GeoCoordinate viewCenter;
             // When the offset point has wrapped across the 180° meridian its longitude is smaller;
             // adding 360 before averaging and taking mod 360 keeps the midpoint correct, e.g. 179
             // and -179 give (360+179-179)/2 % 360 = 180.
             if (pinGeolocation.Longitude < zoomInPoint.Longitude)
             {
-                randomGeoCoord = new System.Device.Location.GeoCoordinate(
+                viewCenter = new System.Device.Location.GeoCoordinate(
                     (pinGeolocation.Latitude + zoomInPoint.Latitude) / 2,
                     (pinGeolocation.Longitude + zoomInPoint.Longitude) / 2);
             }
             else
             {
-                randomGeoCoord = new System.Device.Location.GeoCoordinate(
+                viewCenter = new System.Device.Location.GeoCoordinate(
                     (pinGeolocation.Latitude + zoomInPoint.Latitude) / 2,
                     (360 + pinGeolocation.Longitude + zoomInPoint.Longitude) / 2 % 360);
             }
 
             Map.Mode.SetView(
-                randomGeoCoord,
+                viewCenter,
                 Map.ZoomLevel, Map.Heading, Map.Pitch, true);
         }
 
