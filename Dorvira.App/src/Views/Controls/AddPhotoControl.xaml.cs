@@ -441,8 +441,7 @@ namespace Dorvira.App.Views.Controls
             _selectedItem = (ContentControl)sender;
             ChangePageState();
 
-            var elementContent = _selectedItem.Content;
-            _selectedContent = elementContent;
+            _selectedContent = _selectedItem.Content;
 
             // The projection is cleared before the bounds are measured so they come from the
             // untransformed layout slot.

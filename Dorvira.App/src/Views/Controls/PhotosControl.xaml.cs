@@ -107,9 +107,8 @@ namespace Dorvira.App.Views.Controls
 
             var bitmap = (BitmapImage)placeholder.ImageSource;
             double ration = bitmap.PixelWidth / 132d;
-            double newHeight = bitmap.PixelHeight / ration;
             
-            return newHeight;
+            return bitmap.PixelHeight / ration;
         }
 
         private static void ItemsSourcePropertyChangedCallback(

@@ -133,8 +133,7 @@ namespace Dorvira.App.Views.Pages.Map
         /// </summary>
         private void OnPinToggled(object sender, EventArgs<bool> e)
         {
-            bool data = e.Data;
-            if (data)
+            if (e.Data)
             {
                 if (_openedPushpin != null)
                 {
