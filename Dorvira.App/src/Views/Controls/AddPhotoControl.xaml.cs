@@ -424,7 +424,7 @@ namespace Dorvira.App.Views.Controls
         /// </summary>
         private void RemovePhotoTile(object oldItem)
         {
-            var item = TilesPanel.Items.OfType<ContentControl>().FirstOrDefault(item1 => item1.Content == oldItem);
+            var item = TilesPanel.Items.OfType<ContentControl>().FirstOrDefault(control => control.Content == oldItem);
 
             if (item == null)
                 return;
@@ -441,8 +441,7 @@ namespace Dorvira.App.Views.Controls
             _selectedItem = (ContentControl)sender;
             ChangePageState();
 
-            var elementContent = _selectedItem.Content;
-            _selectedContent = elementContent;
+            _selectedContent = _selectedItem.Content;
 
             // The projection is cleared before the bounds are measured so they come from the
             // untransformed layout slot.
@@ -573,10 +572,10 @@ namespace Dorvira.App.Views.Controls
         /// </summary>
         private ImageSource CreatePageScreenshot()
         {
-            var skibitmap = new WriteableBitmap((int)_page.ActualWidth, (int)_page.ActualHeight);
-            skibitmap.Render(_page, null);
-            skibitmap.Invalidate();
-            return skibitmap;
+            var bitmap = new WriteableBitmap((int)_page.ActualWidth, (int)_page.ActualHeight);
+            bitmap.Render(_page, null);
+            bitmap.Invalidate();
+            return bitmap;
         }
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace Dorvira.App.Views.Controls
                            };
             // Height is set only once the real image has loaded, because its pixel size is unknown
             // before then.
-            item.ImageOpened += (param0, param1) => { item.Height = GetNewHeight(item); };
+            item.ImageOpened += (sender, args) => { item.Height = GetNewHeight(item); };
             
             item.DataContext = image;
             item.Tap += ItemOnTap;
@@ -94,8 +94,8 @@ namespace Dorvira.App.Views.Controls
 
         private void ItemOnTap(object sender, GestureEventArgs gestureEventArgs)
         {
-            var loopingListItem = (PlaceholderImage)sender;
-            this.OnItemClick((ImagePack)loopingListItem.DataContext);
+            var placeholder = (PlaceholderImage)sender;
+            this.OnItemClick((ImagePack)placeholder.DataContext);
         }
 
         /// <summary>
@@ -107,9 +107,8 @@ namespace Dorvira.App.Views.Controls
 
             var bitmap = (BitmapImage)placeholder.ImageSource;
             double ration = bitmap.PixelWidth / 132d;
-            double newHeight = bitmap.PixelHeight / ration;
             
-            return newHeight;
+            return bitmap.PixelHeight / ration;
         }
 
         private static void ItemsSourcePropertyChangedCallback(
