@@ -15,7 +15,7 @@ namespace Dorvira.App.Controls
 		/// Starts with an empty handler so ItemSelected can be raised without a null check, even
 		/// when no subscriber was passed.
 		/// </summary>
-		public event EventHandler<ItemSelectedEventArgs> ItemSelected = (param0, param1) => { };
+		public event EventHandler<ItemSelectedEventArgs> ItemSelected = (sender, e) => { };
 
 		public ItemSelector()
 		{

@@ -40,7 +40,7 @@ namespace Dorvira.App.Controls
 					Dispatcher.BeginInvoke(callback);
 				return;
 			}
-			lastSb.Completed += (param0, param1) =>
+			lastSb.Completed += (sender, e) =>
 			{
 				if (callback != null)
 					Dispatcher.BeginInvoke(callback);
@@ -52,7 +52,7 @@ namespace Dorvira.App.Controls
 			var item = base.GetContainerForItemOverride();
 			// The storyboard is built now but starts on Loaded, once the container is in the tree.
 			var storyBoard = CreateOpenStoryboard(item, _idx++);
-			item.Loaded += (param0, param1) => storyBoard.Begin();
+			item.Loaded += (sender, e) => storyBoard.Begin();
 			return item;
 		}
 
