@@ -106,9 +106,9 @@ namespace Dorvira.App.Controls.Selectors
 			set { SetValue(ApplicationBarProperty, value); }
 		}
 
-		private void OnRegionSelected(object sender, ItemSelector.ItemSelectedEventArgs item)
+		private void OnRegionSelected(object sender, ItemSelector.ItemSelectedEventArgs e)
 		{
-			_selectedRegion = (ListItemDataModel<CityOrRegion>) item.Item;
+			_selectedRegion = (ListItemDataModel<CityOrRegion>) e.Item;
 			SelectedRegion = _selectedRegion;
 
 			// "All Russia" or a region without cities ends the choice at region level. The city is

@@ -8,9 +8,9 @@ namespace Dorvira.App.Controls.Selectors
 	/// </summary>
 	public class OnePagePopupSelector<T> : PopupSelector<T>
 	{
-		private void OnItemSelected(object sender, ItemSelector.ItemSelectedEventArgs item)
+		private void OnItemSelected(object sender, ItemSelector.ItemSelectedEventArgs e)
 		{
-			_selectedItem = (T)item.Item;
+			_selectedItem = (T)e.Item;
 			ApplyState(SelectorState.ClosedAlready);
 		}
 
