@@ -374,8 +374,7 @@ namespace Dorvira.App
         protected override object GetInstance(Type serviceType, string key)
         {
             MethodInfo closedMethod = _getInstanceMethodInfo.MakeGenericMethod(serviceType);
-            object response = closedMethod.Invoke(_container, null);
-            return response;
+            return closedMethod.Invoke(_container, null);
         }
 
         protected override IEnumerable<object> GetAllInstances(Type serviceType)

@@ -30,8 +30,7 @@ namespace Dorvira.App.Converters
 				// Text that is not a number comes back unchanged. Only FormatException is caught,
 				// so a value beyond the Int32 range still throws.
 				var intVal = System.Convert.ToInt32(value);
-				var result = GetMoneyString(intVal);
-				return result;
+				return GetMoneyString(intVal);
 			}
 			catch (FormatException)
 			{
@@ -42,8 +41,7 @@ namespace Dorvira.App.Converters
 		
 		public static string GetMoneyString(int intVal)
 		{
-			var result = String.Format(numberFormatInfo, "{0:N}", intVal);
-			return result;
+			return String.Format(numberFormatInfo, "{0:N}", intVal);
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

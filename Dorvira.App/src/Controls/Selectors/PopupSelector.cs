@@ -184,8 +184,7 @@ namespace Dorvira.App.Controls.Selectors
            get
            {
                var rootFrame = (PhoneApplicationFrame)Application.Current.RootVisual;
-               var page = (PhoneApplicationPage)rootFrame.Content;
-               return page;
+               return (PhoneApplicationPage)rootFrame.Content;
            }
         }
 
