@@ -125,7 +125,7 @@ namespace Dorvira.App.Controls
 				container.Projection = new PlaneProjection();
 
 			var sb = new Storyboard();
-			var delay = TimeSpan.FromMilliseconds(000);
+			var delay = TimeSpan.Zero;
 
 			sb.Children.Add(new DoubleAnimation
 			{
