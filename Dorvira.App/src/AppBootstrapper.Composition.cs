@@ -102,7 +102,7 @@ namespace Dorvira.App
             return vm;
         }
 
-        private void RegisterViews()
+        private void RegisterViewModels()
         {
             // The child view models are resolved here, so the panorama always gets fresh, restored
             // instances of them.
@@ -363,7 +363,7 @@ namespace Dorvira.App
                                                          ReuseScope.None);
             _container.Register<IAnalytics>(c => new FlurryAnalytics());
             // StorageCoordinator is resolved after all services are registered and before
-            // RegisterViews, whose lambdas call SubscribeOnTombstone.
+            // RegisterViewModels, whose lambdas call SubscribeOnTombstone.
             _storageCoordinator = _container.Resolve<StorageCoordinator>();
         }
 

@@ -42,7 +42,7 @@ namespace Dorvira.App
             RegisterStorageHandlers();
             _phoneContainer.RegisterPhoneServices(treatViewAsLoaded: false );
             RegisterServices();
-            RegisterViews();
+            RegisterViewModels();
             // Back-stack rules are attached to RootFrame before the first Navigate below, so they
             // apply to that navigation too.
             RegisterNavigationCoercion();

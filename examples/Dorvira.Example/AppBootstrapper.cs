@@ -29,7 +29,7 @@ namespace Dorvira.App
             RegisterStorageHandlers();
             _phoneContainer.RegisterPhoneServices(treatViewAsLoaded: false);
             RegisterServices();
-            RegisterViews();
+            RegisterViewModels();
             RegisterConventions();
             Execute.InitializeWithDispatcher();
             _eventAggregator = _container.Resolve<IEventAggregator>();
