@@ -57,7 +57,7 @@ namespace Dorvira.App
             var settings = _container.Resolve<ISettings>();
             var navigationService = _container.Resolve<INavigationService>();
             // The first page depends on whether a location has been stored. Without one, the user
-            // starts on location detection. The rule at line 150 then drops that page once the
+            // starts on location detection. A rule in RegisterNavigationCoercion then drops that page once the
             // panorama is reached.
             if (settings.IsLocationSet)
                 navigationService.UriFor<MainPanoramaViewModel>().Navigate();
